@@ -1,0 +1,16 @@
+namespace SnmpSource
+{
+	/// <summary>
+	/// The gets a datatype.
+	/// </summary>
+	internal class GetDataType
+	{
+        /// <summary>
+        /// Intializes a new instance of the GetDataType class.
+        /// </summary>
+        public GetDataType()
+        {
+        }
+
+    }
+}

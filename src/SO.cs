@@ -1,0 +1,66 @@
+using System;
+
+namespace SnmpSource
+{
+	/// <summary>
+	/// Summary description for SO.
+	/// </summary>
+	internal class SO : SB
+	{
+		/// <summary>
+		/// The storage for opaque.
+		/// </summary>
+		private string mopaque;
+		/// <summary>
+		/// Intializes a new instance of the SO class.
+		/// </summary>
+		public SO() 
+		{
+			mopaque = "";
+		}
+		/// <summary>
+		/// Intializes a new instance of the SO class that contains the opaque.
+		/// </summary>
+		/// <param name="opaque"></param>
+		public SO(string opaque) 
+		{
+			mopaque = "";		
+			mopaque = opaque;
+		}
+		/// <summary>
+		/// Resolve the input byte array to the snmp object.
+		/// </summary>
+		/// <param name="buffer"></param>
+		public override void AnalyseBuffer(ref byte[] buffer)
+		{
+			if(buffer[0] != (byte)EnumBERTag.sb_opaque)
+				throw new System.ApplicationException("Snmp Opaque Error.");
+			SOS sos_temp = new SOS();
+			buffer[0]=(byte)EnumBERTag.sb_octetstring;
+			sos_temp.AnalyseBuffer(ref buffer);
+			mopaque=sos_temp.Data;
+		}
+
+		/// <summary>
+		/// Convert this snmp object to the byte array.
+		/// </summary>
+		/// <returns></returns>
+		public override byte[] ToByteArray()
+		{
+			SOS sos_temp = new SOS(mopaque);
+			byte[] buffer = sos_temp.ToByteArray();
+			buffer[0] = (byte)EnumBERTag.sb_opaque;
+			return buffer;
+		}
+		/// <summary>
+		/// Gets the opaque that contains in this class.
+		/// </summary>
+		public string Data
+		{
+			get
+			{
+				return mopaque;
+			}
+		}
+	}
+}

@@ -1,0 +1,111 @@
+using System;
+
+namespace SnmpSource
+{
+	/// <summary>
+	/// Summary description for SOS.
+	/// </summary>
+	internal class SOS : SB
+	{
+		/// <summary>
+		/// The storage for octet string.
+		/// </summary>
+		private byte[] moctetstring;
+		/// <summary>
+		/// Intializes a new instance of the SOS class.
+		/// </summary>
+		public SOS()
+		{
+			moctetstring = null;
+		}
+		/// <summary>
+		/// Intializes a new instance of the SOS class that contains byte array data.
+		/// </summary>
+		/// <param name="octetstring"></param>
+		public SOS(byte[] octetstring)
+		{
+			moctetstring = null;		
+			moctetstring = octetstring;
+		}
+		/// <summary>
+		/// Intializes a new instance of the SOS class that contains string data.
+		/// </summary>
+		/// <param name="octetstring"></param>
+		public SOS(string octetstring):this(System.Text.Encoding.Default.GetBytes(octetstring))
+		{}
+		/// <summary>
+		/// Resolve the input byte array to the snmp object.
+		/// </summary>
+		/// <param name="buffer"></param>
+		public override void AnalyseBuffer(ref byte[] buffer)
+		{
+			// Check if it is the object type --- OCTET STRING
+			if (buffer[0] != (byte)EnumBERTag.sb_octetstring)
+				throw new System.ApplicationException("Oct String Error");
+			// delete first byte
+			ByteArray.DecreaseByteArray(ref buffer, 1);
+			uint length = SL.Resolve(ref buffer);
+			byte[] temp = ByteArray.DecreaseByteArray(ref buffer, (int)length);
+			if (temp == null)
+				temp = new byte[0];
+			moctetstring = temp;
+		}
+
+		/// <summary>
+		/// Convert this snmp object to the byte array.
+		/// </summary>
+		/// <returns></returns>
+		public override byte[]  ToByteArray()
+		{
+			byte[] buffer = new byte[2000];
+			buffer[0] = (byte)EnumBERTag.sb_octetstring;
+			int offset=1;
+			if(moctetstring != null)
+			{
+				Array.Copy(SL.Resolve((uint)moctetstring.Length), 0, buffer, offset, SL.Resolve((uint)moctetstring.Length).Length);
+				offset+=SL.Resolve((uint)moctetstring.Length).Length;
+				if(moctetstring.Length>0)
+				{
+					Array.Copy(moctetstring,0,buffer,offset,moctetstring.Length);	
+					offset+=moctetstring.Length;
+				}
+			}else
+			{
+				buffer[offset++]=0;
+			}
+			byte[] ret = new byte[offset];
+			Array.Copy(buffer, 0, ret, 0, offset);
+			return ret;
+		}
+
+		/// <summary>
+		/// Gets the string that contains in this class.
+		/// </summary>
+		public string Data
+		{
+			get
+			{
+				string ret = "";
+				if(moctetstring != null)
+				{
+					ret = System.Text.Encoding.Default.GetString(moctetstring);
+				}
+				return ret;
+			}
+		}
+		/// <summary>
+		/// Gets and sets the storage for byte array.
+		/// </summary>
+		public byte[] VArray
+		{
+			get
+			{
+				return moctetstring;
+			}
+			set
+			{
+				moctetstring = value;
+			}
+		}
+	}
+}

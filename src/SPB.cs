@@ -1,0 +1,108 @@
+using System;
+
+namespace SnmpSource
+{
+	/// <summary>
+	/// Summary description for SPB.
+	/// </summary>
+	internal class SPB : SB
+	{
+		/// <summary>
+		/// The required storage of snmpobject.
+		/// </summary>
+		private SBC members;
+
+        /// <summary>
+        /// Intializes a new instance of the SPB class.
+        /// </summary>
+        public SPB()
+        {
+            members = new SBC();
+        }
+
+		/// <summary>
+		/// tag of the bertype
+		/// </summary>
+		protected byte bertag;
+
+		/// <summary>
+		/// Resolve the input byte array to the snmp object.
+		/// </summary>
+		/// <param name="buffer"></param>
+		public override void AnalyseBuffer(ref byte[] buffer)
+		{
+			if (buffer[0] == bertag)
+			{
+				ByteArray.DecreaseByteArray(ref buffer, 1);
+				members.Clear();
+				uint length = SL.Resolve(ref buffer);
+				byte[] temp = ByteArray.DecreaseByteArray(ref buffer, (int)length);
+				if (temp == null)
+					throw new System.ApplicationException("Snmp Type Mismatch");
+				byte[] member = new byte[temp.Length];
+				Array.Copy(temp, 0, member, 0, temp.Length);
+				byte type = 0;
+				while(member.Length > 0)
+				{
+					type = member[0];
+					SB sb_temp = Application.FindObjectByType(type);
+					if (sb_temp != null)
+					{
+						sb_temp.AnalyseBuffer(ref member);
+						members.Add(sb_temp);
+					}
+					else
+					{
+						throw new System.ApplicationException("Unknow Number: " + type.ToString("X"));
+					}
+				}
+			}
+			else
+			{
+				throw new System.ApplicationException("Snmp Type Mismatch");
+			}
+		}
+		/// <summary>
+		/// Convert this snmp object to the byte array.
+		/// </summary>
+		/// <returns></returns>
+		public override byte[]  ToByteArray()
+		{
+			byte[] buffer=new byte[2000];
+			int tmpoffset=0;
+			foreach (SB obj in members)
+			{
+				Array.Copy(obj.ToByteArray(), 0, buffer, tmpoffset, obj.ToByteArray().Length);
+				tmpoffset += obj.ToByteArray().Length;
+			}
+			byte[] buffer1 = new byte[1 + SL.Resolve((uint)tmpoffset).Length + tmpoffset];
+			buffer1[0] = bertag;
+			Array.Copy(SL.Resolve((uint)tmpoffset), 0, buffer1, 1, SL.Resolve((uint)tmpoffset).Length);
+			Array.Copy(buffer, 0, buffer1, 1 + SL.Resolve((uint)tmpoffset).Length, tmpoffset);
+			return buffer1;
+		}
+
+		/// <summary>
+		/// Gets the snmpobjects in this class.
+		/// </summary>
+		public SBC SnmpObjects 
+		{
+			get 
+			{
+				return members;
+			}
+		}
+
+		public EnumPduType PduType
+		{
+			get
+			{
+				return (EnumPduType)bertag;
+			}
+			set
+			{
+				bertag = (byte)value;
+			}
+		}
+	}
+}

@@ -1,0 +1,120 @@
+using System;
+
+namespace SnmpSource
+{
+	/// <summary>
+	/// Summary description for SST.
+	/// </summary>
+	internal class SST : SB
+	{
+		/// <summary>
+		/// Required storage for snmpobject.
+		/// </summary>
+		private SBC members;
+		/// <summary>
+		/// Intializes a new instance of the SST class.
+		/// </summary>
+		public SST()
+		{
+			members = new SBC();
+		}
+		/// <summary>
+		/// Resolve the input byte array to the snmp object.
+		/// </summary>
+		/// <param name="buffer"></param>
+		public override void AnalyseBuffer(ref byte[] buffer)
+		{
+			if (buffer[0] != (byte)EnumBERTag.sb_set_of)
+				throw new System.ApplicationException("Snmp Sequence Error");
+
+			members.Clear();
+
+			ByteArray.DecreaseByteArray(ref buffer, 1);
+			bool indefinate = false;
+
+			uint j = SL.Resolve(ref buffer);
+			byte[] temp = null;
+			if (j > 0)
+			{
+				temp = ByteArray.DecreaseByteArray(ref buffer, (int)j);
+			}
+			else if (SL.Indefinate)
+			{
+				temp = ByteArray.DecreaseByteArray(ref buffer, buffer.Length);
+				indefinate = true;
+			}
+			else // zero length
+			{
+				ByteArray.DecreaseByteArray(ref buffer, 1);
+				return;
+			}
+
+			if (temp == null)
+				throw new System.ApplicationException("Snmp Sequence Error");
+
+			byte[] member;
+			byte type = 0;
+			member = new byte[temp.Length];
+			Array.Copy(temp, 0, member, 0, temp.Length);
+
+			while(member.Length > 0)
+			{
+				type = member[0];
+				if (indefinate && type == 0)
+				{
+					ByteArray.DecreaseByteArray(ref member, 2);
+					break;
+				}
+				SB sb_temp = Application.FindObjectByType(type);
+				if (sb_temp!= null)
+				{
+					sb_temp.AnalyseBuffer(ref member);
+					// add except zero object
+					if (!sb_temp.GetType().Equals(typeof(SnmpZero)))
+						members.Add(sb_temp);
+				}
+				else
+				{
+					throw new System.ApplicationException("Snmp Type Error: " +type.ToString("X"));
+				}
+			}
+			if (indefinate && type == 0)
+			{
+				buffer = new byte[member.Length];
+				Array.Copy(member, 0, buffer, 0, member.Length);
+				ByteArray.DecreaseByteArray(ref member, member.Length);
+			}
+		}
+
+		/// <summary>
+		/// Convert this snmp object to the byte array.
+		/// </summary>
+		/// <returns></returns>
+		public override byte[]  ToByteArray()
+		{
+			byte[] buffer=new byte[2000];
+			int tmpoffset=0;
+			foreach (SB sb_object in members)
+			{
+				Array.Copy(sb_object.ToByteArray(), 0, buffer, tmpoffset, sb_object.ToByteArray().Length);
+				tmpoffset += sb_object.ToByteArray().Length;
+			}
+			byte[] buffer1 = new byte[1 + SL.Resolve((uint)tmpoffset).Length + tmpoffset];
+			buffer1[0] = (byte) EnumBERTag.sb_set_of ;
+			Array.Copy(SL.Resolve((uint)tmpoffset), 0, buffer1, 1, SL.Resolve((uint)tmpoffset).Length);
+			Array.Copy(buffer, 0, buffer1, 1 + SL.Resolve((uint)tmpoffset).Length, tmpoffset);
+			return buffer1;
+		}
+
+		/// <summary>
+		/// Gets all the snmpobjects in this class.
+		/// </summary>
+		public SBC SnmpObjects
+		{
+			get
+			{
+				return members;
+			}
+		}
+	}
+}

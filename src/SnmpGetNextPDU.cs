@@ -1,0 +1,16 @@
+namespace SnmpSource
+{
+	/// <summary>
+	/// Summary description for SnmpGetNextPDU.
+	/// </summary>
+	internal class SnmpGetNextPDU : SPB
+	{
+		/// <summary>
+		/// Intializes a new instance of the SnmpGetNextPDU class.
+		/// </summary>
+		public SnmpGetNextPDU()
+		{
+			bertag = (byte)EnumBERTag.sb_getnext_request;
+		}
+	}
+}

@@ -1,0 +1,16 @@
+namespace SnmpSource
+{
+	/// <summary>
+	/// Summary description for SnmpGetPDU.
+	/// </summary>
+	internal class SnmpGetPDU : SPB
+	{
+		/// <summary>
+		/// Intializes a new instance of the SnmpGetPDU class.
+		/// </summary>
+		public SnmpGetPDU()
+		{
+			bertag = (byte)EnumBERTag.sb_get_request;
+		}
+	}
+}

@@ -1,0 +1,16 @@
+namespace SnmpSource
+{
+	/// <summary>
+	/// Summary description for SnmpSetPDU.
+	/// </summary>
+	internal class SnmpSetPDU : SPB
+	{
+		/// <summary>
+		/// Intializes a new instance of the SnmpSetPDU class.
+		/// </summary>
+		public SnmpSetPDU()
+		{
+			bertag = (byte)EnumBERTag.sb_set_request;
+		}
+	}
+}

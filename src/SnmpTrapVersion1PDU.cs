@@ -1,0 +1,16 @@
+namespace SnmpSource
+{
+	/// <summary>
+	/// Summary description for SnmpTrapVersion1PDU.
+	/// </summary>
+	internal class SnmpTrapVersion1PDU : SPB
+	{
+		/// <summary>
+		/// Intializes a new instance of the SnmpTrapVersion1PDU class.
+		/// </summary>
+		public SnmpTrapVersion1PDU()
+		{
+			bertag = (byte)EnumBERTag.sb_trapv1;
+		}
+	}
+}

@@ -1,0 +1,146 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+
+namespace SnmpSource
+{
+	/// <summary>
+	/// Delegate define the callback function when a trap is received from network. 
+	/// </summary>
+	public delegate void TrapProcess(SnmpPdu s,EndPoint RecvFromRemoteAddress);
+
+	/// <summary>
+	/// Create a process to listen for Trap from other network device.
+	/// May have multiple thread in CLR, Supporting multiple Trap notify.
+	/// May be not provide all OIDs to be reported in Additional Information List.
+	/// </summary>
+	public class Trap
+	{
+		private TrapProcess trapprocesses;
+		private int traplistenport;
+		private Socket socket;
+
+		private byte[] buffer;
+		private System.Net.EndPoint remote;
+
+		private bool debug;
+		private string logfilename;
+			
+		/// <summary>
+		/// Add or remove multicast to process the Trap.
+		/// </summary>
+		public event TrapProcess TrapProcesses
+		{
+			[MethodImplAttribute(MethodImplOptions.Synchronized)]
+			add{trapprocesses += value;} 
+			
+			[MethodImplAttribute(MethodImplOptions.Synchronized)]
+			remove{trapprocesses -= value;} 
+		}
+
+		/// <summary>
+		/// constructor
+		/// </summary>
+		public Trap()
+		{
+			this.traplistenport = 162;
+			// One shared buffer serves every receive, so only one receive may be outstanding at a
+			// time.
+			this.buffer = new byte[4800];
+			this.socket = null;
+			remote = new IPEndPoint(IPAddress.Any,0);
+			this.debug = false;
+			this.logfilename = "";
+		}
+
+		/// <summary>
+		/// A packet is copied out of the shared buffer before the next receive reuses it.
+		/// </summary>
+		private void Callback(IAsyncResult result)
+		{
+			try
+			{
+				int l = this.socket.EndReceiveFrom(result,ref remote);
+				byte []r = new byte[l];
+				Array.Copy(this.buffer,0,r,0,l);
+
+				string logstr;
+				if (IsLogging)
+				{
+					logstr = Logfile.PrepareString(r);
+					logstr = "Trap Packet:\r\n" + logstr;
+					Logfile.Writelog(logstr);
+				}
+
+				SnmpPdu t = new SnmpPdu();
+				t.Decoding(r);
+				// This test is always true; a decode failure throws instead.
+				if (t != null)
+					trapprocesses(t,remote);
+			}
+			catch (Exception e)
+			{
+				// Any error, including one from a handler or no handler being attached, throws
+				// here and skips the re-arm below, so listening stops.
+				throw new Exception("An error occured in trap receiving : " + e.Message);
+			}
+			// Re-arms the listener for the next trap; without it only one packet is ever received.
+			this.socket.BeginReceiveFrom(this.buffer,0,4800,SocketFlags.None,ref remote,new AsyncCallback(Callback),"");
+		}
+
+		/// <summary>
+		/// Enable the function for receiving Trap.
+		/// </summary>
+		public void Enable()
+		{
+				try 
+				{
+					// Closing any earlier socket first lets Enable be called again, for example
+					// after changing the port.
+					Disable();
+					this.socket = new Socket (AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+					// Port 162 is the standard trap port; binding fails if another listener holds
+					// it.
+					this.socket.Bind(new IPEndPoint(IPAddress.Any,this.traplistenport));
+					this.socket.BeginReceiveFrom(this.buffer,0,4800,SocketFlags.None,ref remote,new AsyncCallback(Callback),"");
+				}
+				catch (Exception e)
+				{
+					throw new Exception("Fail to enable trap receiving. " + e.Message);
+				}
+		}
+
+		/// <summary>
+		/// Disable the function for receiving Trap.
+		/// </summary>
+		public void Disable()
+		{
+			if (this.socket != null)
+			{
+				this.socket.Close();
+				this.socket = null;
+			}
+		}
+
+		/// <summary>
+		/// Set or get the Port of port number which Trap Listeninig Process will monitor the packet on.
+		/// </summary>
+		public int TrapListenPort
+		{
+			get{return this.traplistenport;}
+			set{this.traplistenport = value;}
+		}
+
+		public bool IsLogging
+		{
+			get{return this.debug;}
+			set{this.debug = value;}
+		}
+		public string LogFileName
+		{
+			get{return this.logfilename;}
+			set{this.logfilename = value;}
+		}
+	}
+}
