@@ -97,4 +97,36 @@ namespace SnmpSource
 		egpNeighborLoss = 5,
 		enterpriseSpecific = 6
 	}
+
+	/// <summary>
+	/// BER tag of each SNMP type and PDU, as written in the first byte of its encoding.
+	/// </summary>
+	internal enum EnumBERTag
+	{
+		sb_integer = 0x02,
+		sb_octetstring = 0x04,
+		sb_null = 0x05,
+		sb_object_identifier = 0x06,
+		sb_sequence = 0x30,
+		sb_set_of = 0x31,
+		sb_ipaddress = 0x40,
+		sb_counter32 = 0x41,
+		sb_gauge32 = 0x42,
+		sb_timeticks = 0x43,
+		sb_opaque = 0x44,
+		sb_nsap = 0x45,
+		sb_counter64 = 0x46,
+		sb_unsigned32 = 0x47,
+		sb_nosuchinstance = 0x81,
+		sb_endofmibview = 0x82,
+		sb_get_request = 0xA0,
+		sb_getnext_request = 0xA1,
+		sb_response = 0xA2,
+		sb_set_request = 0xA3,
+		sb_trapv1 = 0xA4,
+		sb_get_bulk_request = 0xA5,
+		sb_inform_request = 0xA6,
+		sb_trapv2 = 0xA7,
+		sb_report = 0xA8
+	}
 }

@@ -80,7 +80,7 @@ namespace SnmpSource
 		public void Decoding(byte[] r)
 		{
 			SE se = new SE();
-			se.X12(ref r);
+			se.AnalyseBuffer(ref r);
 			try
 			{
 				SSN s = ((SSN) se.SnmpObjects[0]);
@@ -202,7 +202,7 @@ namespace SnmpSource
 					throw new ApplicationException("Unknown Pdu Type.");
 			}
 
-			return s.X11();
+			return s.ToByteArray();
 		}
 
 		public void AddRequestVariables(SnmpVariable var)
