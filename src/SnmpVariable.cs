@@ -16,9 +16,9 @@ namespace SnmpSource
 		/// These three exception tags are also kept out of SnmpVarType; Type can still report them
 		/// after Decode.
 		/// </summary>
-		private const int NoSuchObjectType = 130;
+		private const int NoSuchObjectType = 128;
 		private const int NoSuchInstanceType = 129;
-		private const int EndOfMibViewType = 128;
+		private const int EndOfMibViewType = 130;
 
 		private string _oid;
 		private int _type;
