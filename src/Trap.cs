@@ -55,19 +55,22 @@ namespace SnmpSource
 		}
 
 		/// <summary>
-		/// A packet is copied out of the shared buffer before the next receive reuses it.
+		/// A packet is copied out of the shared buffer before the next receive reuses it. The
+		/// receive is ended on the socket it was started on, which Disable() may have closed.
 		/// </summary>
 		private void Callback(IAsyncResult result)
 		{
+			Socket s = (Socket)result.AsyncState;
 			try
 			{
-				int l = this.socket.EndReceiveFrom(result,ref remote);
+				int l = s.EndReceiveFrom(result,ref remote);
 				byte []r = new byte[l];
 				Array.Copy(this.buffer,0,r,0,l);
 
 				string logstr;
 				if (IsLogging)
 				{
+					Logfile.FileName = LogFileName;
 					logstr = Logfile.PrepareString(r);
 					logstr = "Trap Packet:\r\n" + logstr;
 					Logfile.Writelog(logstr);
@@ -78,15 +81,21 @@ namespace SnmpSource
 				// This test is always true; a decode failure throws instead.
 				if (t != null)
 					trapprocesses(t,remote);
+				// Re-arms the listener for the next trap; without it only one packet is ever
+				// received.
+				s.BeginReceiveFrom(this.buffer,0,4800,SocketFlags.None,ref remote,new AsyncCallback(Callback),s);
+			}
+			catch (ObjectDisposedException)
+			{
+				// The socket was closed by Disable(): its pending receive ends quietly.
+				return;
 			}
 			catch (Exception e)
 			{
-				// Any error, including one from a handler or no handler being attached, throws
-				// here and skips the re-arm below, so listening stops.
+				// Any other error, including one from a handler or no handler being attached,
+				// throws here and skips the re-arm, so listening stops.
 				throw new Exception("An error occured in trap receiving : " + e.Message);
 			}
-			// Re-arms the listener for the next trap; without it only one packet is ever received.
-			this.socket.BeginReceiveFrom(this.buffer,0,4800,SocketFlags.None,ref remote,new AsyncCallback(Callback),"");
 		}
 
 		/// <summary>
@@ -103,7 +112,7 @@ namespace SnmpSource
 					// Port 162 is the standard trap port; binding fails if another listener holds
 					// it.
 					this.socket.Bind(new IPEndPoint(IPAddress.Any,this.traplistenport));
-					this.socket.BeginReceiveFrom(this.buffer,0,4800,SocketFlags.None,ref remote,new AsyncCallback(Callback),"");
+					this.socket.BeginReceiveFrom(this.buffer,0,4800,SocketFlags.None,ref remote,new AsyncCallback(Callback),this.socket);
 				}
 				catch (Exception e)
 				{
