@@ -413,7 +413,7 @@ namespace SnmpSource.Mib
 					// looks for "augments" just to get index properly
 					keyword = msKeyWord_index;
 				}
-				else if (token.ToUpper().Equals(msKeyWord_defval) && !IsBracket)
+				else if (token.ToLower().Equals(msKeyWord_defval) && !IsBracket)
 				{
 					keyword = msKeyWord_defval;
 				}
@@ -950,7 +950,7 @@ namespace SnmpSource.Mib
 				{
 					keyword = "DESCRIPTION";
 				}
-				else if (token.ToUpper().Equals("VARIABLE"))
+				else if (token.ToUpper().Equals("VARIABLES"))
 				{
 					keyword = "VARIABLE";
 				}
@@ -982,7 +982,7 @@ namespace SnmpSource.Mib
 							{
 								if (variables.Length > 0)
 								{
-									variables = enterprise + " ";
+									variables += " ";
 								}
 								variables += token;
 								break;
