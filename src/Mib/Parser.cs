@@ -261,6 +261,8 @@ namespace SnmpSource.Mib
 							count = T1.Count;
 							e.Contents = strContents;
 							Elements.Add(e);
+							// The next definition now starts at i, so the loop looks at i again.
+							i--;
 						}
 					}
 				}
