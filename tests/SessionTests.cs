@@ -30,10 +30,10 @@ namespace SnmpSource.Tests
 		/// Answers count requests with a Response built from each: the same request ID, and every
 		/// binding set to the string "v:" followed by its OID.
 		/// </summary>
-		static Task Answer(UdpClient agent, int count)
+		static void Answer(UdpClient agent, int count)
 		{
 			agent.Client.ReceiveTimeout = 5000;
-			return Task.Run(() =>
+			Task.Run(() =>
 			{
 				for (int i = 0; i < count; i++)
 				{
