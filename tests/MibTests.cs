@@ -38,7 +38,7 @@ namespace SnmpSource.Tests
 			Assert.Equal("1.3.6.1.4.1.424242.3", Attribute(doc, "/MIB/NODES/NOTIFICATION-TYPE[@NAME='testEvent']", "OID"));
 			Assert.Equal("testLevel , testIndex", doc.SelectSingleNode("/MIB/NODES/OBJECT-GROUP[@NAME='testGroup']/OBJECTS").InnerText);
 			XmlNode trap = doc.SelectSingleNode("/MIB/TRAPTYPES/TRAP-TYPE[@NAME='testTrap']");
-			Assert.Equal("3", trap.Attributes["ID"].Value);
+			Assert.Equal("1", trap.Attributes["ID"].Value);
 			Assert.Equal("testRoot", trap.Attributes["ENTERPRISE"].Value);
 			Assert.Equal("testLevel , testIndex", trap.Attributes["VARIABLE"].Value);
 		}

@@ -210,10 +210,6 @@ namespace SnmpSource.Mib
 		// append one node
 		internal void AppendXMLTrapType(string id,string name, string description, string enterprise, string variables)
 		{
-			// The duplicate check looks only at OIDs under NODES, while trap entries are stored
-			// under TRAPTYPES with an ID attribute, so two traps with the same id are both added.
-			if (this.OIDExist(id))
-				return;
 			XmlNode xn = this.CreateNode(XmlNodeType.Element, "TRAP-TYPE", "");
 			XmlAttribute xa = xn.Attributes.Append(this.CreateAttribute("NAME"));
 			xa.InnerText = name;
