@@ -32,6 +32,7 @@ namespace SnmpSource.Tests
 			Assert.Equal("1.3.6", Attribute(doc, "/MIB/NODES/NODE[@NAME='dod']", "OID"));
 			Assert.Equal("1.3.6.1.4.1.424242", Attribute(doc, "/MIB/NODES/NODE[@NAME='testRoot']", "OID"));
 			Assert.Equal("1.3.6.1.4.1.424242.1", Attribute(doc, "/MIB/NODES/SCALAR[@NAME='testLevel']", "OID"));
+			Assert.Equal("1.3.6.1.4.1.424242.5", Attribute(doc, "/MIB/NODES/NODE[@NAME='test:node']", "OID"));
 			Assert.Equal("\"Level setting.\"", doc.SelectSingleNode("/MIB/NODES/SCALAR[@NAME='testLevel']/DESCRIPTION").InnerText);
 			Assert.Equal("SEQUENCE OF TestEntry", doc.SelectSingleNode("/MIB/NODES/TABLE[@NAME='testTable']/SYNTAX").InnerText);
 			Assert.Equal("1.3.6.1.4.1.424242.2.1.1", Attribute(doc, "/MIB/NODES/SCALAR[@NAME='testIndex']", "OID"));

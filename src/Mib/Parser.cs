@@ -30,11 +30,16 @@ namespace SnmpSource.Mib
 	
 		internal void Parse(string filename)
 		{
-			// The stream is not closed if parsing throws, so the file handle stays open until
-			// finalization.
+			// The stream is closed even when parsing throws.
 			System.IO.FileStream f = new System.IO.FileStream(filename, System.IO.FileMode.Open,System.IO.FileAccess.Read);
-			Parse(f);
-			f.Close();
+			try
+			{
+				Parse(f);
+			}
+			finally
+			{
+				f.Close();
+			}
 		}
 
 		private bool IsMibObjTypeName(string strInput)

@@ -47,14 +47,14 @@ namespace SnmpSource.Mib
 				if(lineLast.Length>0)
 				{
 					lineLast=lineLast.Trim();
-					// A "--" is treated as a comment only when no quote precedes it, so a "--"
-					// inside a string on this line is kept; a quote after it still lets the line
-					// be cut.
+					// A "--" is treated as a comment only when an even number of quotes precedes
+					// it, so a "--" inside a string on this line is kept, while one after a closed
+					// string cuts the line.
 					firstccom=lineLast.IndexOf("--");
 					if(firstccom!=-1 && inString==false)
 					{
-						int cp=lineLast.IndexOf("\"");
-						if(cp>firstccom || cp==-1)
+						int cp=lineLast.Substring(0,firstccom).Split('"').Length-1;
+						if(cp%2==0)
 						{
 							lineLast=lineLast.Substring(0,firstccom);
 						}
@@ -91,7 +91,7 @@ namespace SnmpSource.Mib
 							{
 								// State 1 means one ':' was seen and state 2 means "::"; only a
 								// following '=' makes the "::=" token, otherwise the held colons
-								// go back into the buffer and the current character is skipped.
+								// go back into the buffer and the current character is read again.
 								if(state==1 && lineLast[index]==':')
 								{
 									state=2;
@@ -118,6 +118,7 @@ namespace SnmpSource.Mib
 										buffer.Append("::");
 									}
 									state=0;
+									continue;
 								}
 							}
 							else if(lineLast[index]==':')
