@@ -38,7 +38,8 @@ namespace SnmpSource
 			SOS sos_temp = new SOS();
 			buffer[0]=(byte)EnumBERTag.sb_octetstring;
 			sos_temp.AnalyseBuffer(ref buffer);
-			mopaque=sos_temp.Data;
+			// Latin-1 maps each byte to one char and back, so binary content survives.
+			mopaque=System.Text.Encoding.GetEncoding(28591).GetString(sos_temp.VArray);
 		}
 
 		/// <summary>
@@ -47,7 +48,7 @@ namespace SnmpSource
 		/// <returns></returns>
 		public override byte[] ToByteArray()
 		{
-			SOS sos_temp = new SOS(mopaque);
+			SOS sos_temp = new SOS(System.Text.Encoding.GetEncoding(28591).GetBytes(mopaque));
 			byte[] buffer = sos_temp.ToByteArray();
 			buffer[0] = (byte)EnumBERTag.sb_opaque;
 			return buffer;

@@ -57,7 +57,8 @@ namespace SnmpSource
 		/// <returns></returns>
 		public override byte[]  ToByteArray()
 		{
-			byte[] buffer = new byte[2000];
+			// The tag, at most five length bytes, and the string.
+			byte[] buffer = new byte[6 + (moctetstring == null ? 0 : moctetstring.Length)];
 			buffer[0] = (byte)EnumBERTag.sb_octetstring;
 			int offset=1;
 			if(moctetstring != null)

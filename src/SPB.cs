@@ -68,17 +68,17 @@ namespace SnmpSource
 		/// <returns></returns>
 		public override byte[]  ToByteArray()
 		{
-			byte[] buffer=new byte[2000];
+			System.IO.MemoryStream buffer = new System.IO.MemoryStream();
 			int tmpoffset=0;
 			foreach (SB obj in members)
 			{
-				Array.Copy(obj.ToByteArray(), 0, buffer, tmpoffset, obj.ToByteArray().Length);
+				buffer.Write(obj.ToByteArray(), 0, obj.ToByteArray().Length);
 				tmpoffset += obj.ToByteArray().Length;
 			}
 			byte[] buffer1 = new byte[1 + SL.Resolve((uint)tmpoffset).Length + tmpoffset];
 			buffer1[0] = bertag;
 			Array.Copy(SL.Resolve((uint)tmpoffset), 0, buffer1, 1, SL.Resolve((uint)tmpoffset).Length);
-			Array.Copy(buffer, 0, buffer1, 1 + SL.Resolve((uint)tmpoffset).Length, tmpoffset);
+			Array.Copy(buffer.GetBuffer(), 0, buffer1, 1 + SL.Resolve((uint)tmpoffset).Length, tmpoffset);
 			return buffer1;
 		}
 

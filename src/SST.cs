@@ -43,9 +43,8 @@ namespace SnmpSource
 				temp = ByteArray.DecreaseByteArray(ref buffer, buffer.Length);
 				indefinate = true;
 			}
-			else // zero length
+			else // zero length: SL.Resolve has already taken the length byte
 			{
-				ByteArray.DecreaseByteArray(ref buffer, 1);
 				return;
 			}
 
@@ -92,17 +91,17 @@ namespace SnmpSource
 		/// <returns></returns>
 		public override byte[]  ToByteArray()
 		{
-			byte[] buffer=new byte[2000];
+			System.IO.MemoryStream buffer = new System.IO.MemoryStream();
 			int tmpoffset=0;
 			foreach (SB sb_object in members)
 			{
-				Array.Copy(sb_object.ToByteArray(), 0, buffer, tmpoffset, sb_object.ToByteArray().Length);
+				buffer.Write(sb_object.ToByteArray(), 0, sb_object.ToByteArray().Length);
 				tmpoffset += sb_object.ToByteArray().Length;
 			}
 			byte[] buffer1 = new byte[1 + SL.Resolve((uint)tmpoffset).Length + tmpoffset];
 			buffer1[0] = (byte) EnumBERTag.sb_set_of ;
 			Array.Copy(SL.Resolve((uint)tmpoffset), 0, buffer1, 1, SL.Resolve((uint)tmpoffset).Length);
-			Array.Copy(buffer, 0, buffer1, 1 + SL.Resolve((uint)tmpoffset).Length, tmpoffset);
+			Array.Copy(buffer.GetBuffer(), 0, buffer1, 1 + SL.Resolve((uint)tmpoffset).Length, tmpoffset);
 			return buffer1;
 		}
 

@@ -98,6 +98,7 @@ namespace SnmpSource
 					case EnumPduType.GetPdu:
 					case EnumPduType.GetNextPdu:
 					case EnumPduType.ResponsePdu:
+					case EnumPduType.SetPdu:
 					case EnumPduType.InformPdu:
 					case EnumPduType.TrapV2Pdu:
 					case EnumPduType.ReportPdu:
@@ -159,8 +160,6 @@ namespace SnmpSource
 				case EnumPduType.GetPdu:
 				case EnumPduType.GetNextPdu:
 				case EnumPduType.ResponsePdu:
-				// SetPdu is encoded here, but Decoding has no case for it and rejects a received
-				// Set.
 				case EnumPduType.SetPdu:
 				case EnumPduType.InformPdu:
 				case EnumPduType.TrapV2Pdu:

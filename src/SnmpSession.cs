@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Runtime.CompilerServices;
 
 namespace SnmpSource
@@ -79,31 +80,31 @@ namespace SnmpSource
 					SocketOptionName.ReceiveTimeout, timeout);
 			}
 
-			if (!remoteipaddress.Equals(laststron) || remoteip == null)
-			{
-				remoteip = null;
-				laststron = remoteipaddress;
-				try
-				{
-					remoteip = IPAddress.Parse(remoteipaddress);
-				}
-				catch
-				{
-					remoteip = null;
-				}
-				if (remoteip == null)
-				{
-					// Falls back to DNS when the text is not an address literal; the first address
-					// returned is used.
-					IPHostEntry lookupresult = Dns.Resolve (remoteipaddress);
-					remoteip = lookupresult.AddressList[0];
-				}
-			}
-
-			EndPoint remote = new IPEndPoint (remoteip, remoteport);
-			EndPoint redist = new IPEndPoint(IPAddress.Any,0);
 			try	
 			{
+				if (!remoteipaddress.Equals(laststron) || remoteip == null)
+				{
+					remoteip = null;
+					laststron = remoteipaddress;
+					try
+					{
+						remoteip = IPAddress.Parse(remoteipaddress);
+					}
+					catch
+					{
+						remoteip = null;
+					}
+					if (remoteip == null)
+					{
+						// Falls back to DNS when the text is not an address literal; the first
+						// address returned is used.
+						IPHostEntry lookupresult = Dns.Resolve (remoteipaddress);
+						remoteip = lookupresult.AddressList[0];
+					}
+				}
+
+				EndPoint remote = new IPEndPoint (remoteip, remoteport);
+				EndPoint redist = new IPEndPoint(IPAddress.Any,0);
 				newsock.SendTo (r, remote);
 				string logstr;
 				if (IsLogging)
@@ -146,24 +147,31 @@ namespace SnmpSource
 		{
 			int remoteport = 161;
 			AsyncCallback callback = new AsyncCallback(MyCallBack);
-			// Counted up before dispatch and down in the callback. The increment and decrement are
-			// not synchronized, so concurrent calls can lose counts.
-			this.asyncpendingcount ++;
+			// Counted up before dispatch and down in the callback, atomically, so concurrent calls
+			// lose no counts.
+			Interlocked.Increment(ref this.asyncpendingcount);
             this.aquery.BeginInvoke(remoteipaddress, remoteport, r1, callback, null);
 		}
 
 		public void AsyncRequest(string remoteipaddress, int remoteport, SnmpPdu r1)
 		{
 			AsyncCallback callback = new AsyncCallback(MyCallBack);
-			this.asyncpendingcount ++;
+			Interlocked.Increment(ref this.asyncpendingcount);
             this.aquery.BeginInvoke(remoteipaddress, remoteport, r1, callback, null);
 		}
 
 		private void MyCallBack(IAsyncResult result)
 		{
-            // EndInvoke rethrows any exception from AQ on the callback thread.
-            this.aquery.EndInvoke(result);
-			this.asyncpendingcount --;
+			try
+			{
+				// EndInvoke rethrows any exception from AQ, such as one a Processes handler
+				// threw; it ends here, so the callback thread goes on and the count comes down.
+				this.aquery.EndInvoke(result);
+			}
+			catch (Exception)
+			{
+			}
+			Interlocked.Decrement(ref this.asyncpendingcount);
 		}
 
         private void AQ(string remoteipaddress, int remoteport, SnmpPdu r1)
@@ -183,32 +191,34 @@ namespace SnmpSource
 					newsock.SetSocketOption (SocketOptionLevel.Socket, 
 						SocketOptionName.ReceiveTimeout, timeout);
 			}
-			if (!remoteipaddress.Equals(laststron)||remoteip == null)
-			{
-				remoteip = null;
-				laststron = remoteipaddress;
-				try
-				{
-					remoteip = IPAddress.Parse(remoteipaddress);
-				}
-				catch
-				{
-					remoteip = null;
-				}
-				if (remoteip == null)
-				{
-					IPHostEntry lookupresult = Dns.Resolve (remoteipaddress);
-					remoteip = lookupresult.AddressList[0];
-				}
-			}
-
-			EndPoint remote = new IPEndPoint (remoteip, remoteport);
+			EndPoint remote = null;
 			EndPoint redist = new IPEndPoint(IPAddress.Any,0);
+			SnmpErrorStatus status;
 
 			try	
 			{
 				try 
 				{
+					if (!remoteipaddress.Equals(laststron)||remoteip == null)
+					{
+						remoteip = null;
+						laststron = remoteipaddress;
+						try
+						{
+							remoteip = IPAddress.Parse(remoteipaddress);
+						}
+						catch
+						{
+							remoteip = null;
+						}
+						if (remoteip == null)
+						{
+							IPHostEntry lookupresult = Dns.Resolve (remoteipaddress);
+							remoteip = lookupresult.AddressList[0];
+						}
+					}
+					remote = new IPEndPoint (remoteip, remoteport);
+
 					byte[] r = r1.Encoding();
 			
 					//Send using first Socket
@@ -235,18 +245,20 @@ namespace SnmpSource
 						Logfile.Writelog(logstr2);
 					}
 					r2.Decoding(buf);
-					// Throws if no handler is attached to Processes, and that exception lands in
-					// the catch below.
-					processes(r2.ErrorStatus,r2,remote,redist);
+					status = r2.ErrorStatus;
 				} 
 				catch(Exception e) 
 				{
 					// The version error is recognized by its message text, so changing that text
 					// turns it into socketErr.
 					if (e.Message.Equals("Version1 does not support this type of PDU"))
-						processes(SnmpErrorStatus.versionIncompatible,r2,remote,redist);
-					else processes(SnmpErrorStatus.socketErr,r2,remote,redist);
+						status = SnmpErrorStatus.versionIncompatible;
+					else status = SnmpErrorStatus.socketErr;
 				}
+				// The handlers run once, after the catch, so one that throws is not run again with
+				// socketErr; with no handler attached the result is dropped.
+				if (processes != null)
+					processes(status,r2,remote,redist);
 			} 
 			finally	
 			{

@@ -77,10 +77,19 @@ namespace SnmpSource
 				}
 
 				SnmpPdu t = new SnmpPdu();
-				t.Decoding(r);
-				// This test is always true; a decode failure throws instead.
-				if (t != null)
-					trapprocesses(t,remote);
+				try
+				{
+					t.Decoding(r);
+					// The first test is always true; a decode failure throws instead. A trap that
+					// arrives before any handler is attached is dropped.
+					if (t != null && trapprocesses != null)
+						trapprocesses(t,remote);
+				}
+				catch (Exception)
+				{
+					// A packet that does not decode, or a handler that throws, is dropped, and the
+					// listener is armed again below.
+				}
 				// Re-arms the listener for the next trap; without it only one packet is ever
 				// received.
 				s.BeginReceiveFrom(this.buffer,0,4800,SocketFlags.None,ref remote,new AsyncCallback(Callback),s);
@@ -92,8 +101,8 @@ namespace SnmpSource
 			}
 			catch (Exception e)
 			{
-				// Any other error, including one from a handler or no handler being attached,
-				// throws here and skips the re-arm, so listening stops.
+				// Any other error of the socket throws here and skips the re-arm, so listening
+				// stops.
 				throw new Exception("An error occured in trap receiving : " + e.Message);
 			}
 		}

@@ -41,6 +41,7 @@ namespace SnmpSource.Tests
 				new object[] { SnmpVarType.INT, int.MinValue },
 				new object[] { SnmpVarType.INT, int.MaxValue },
 				new object[] { SnmpVarType.STRING, new string('x', 200) },
+				new object[] { SnmpVarType.STRING, new string('x', 3000) },
 				new object[] { SnmpVarType.OID, "1.3.6.1.4.1.424242.300" },
 				new object[] { SnmpVarType.IP, "127.0.0.1" },
 				new object[] { SnmpVarType.COUNTER32, uint.MaxValue },
@@ -101,7 +102,7 @@ namespace SnmpSource.Tests
 		[Fact]
 		public void DecodesEachPduTypeWithItsFields()
 		{
-			foreach (EnumPduType type in new EnumPduType[] { EnumPduType.ResponsePdu, EnumPduType.TrapV2Pdu, EnumPduType.InformPdu, EnumPduType.ReportPdu })
+			foreach (EnumPduType type in new EnumPduType[] { EnumPduType.ResponsePdu, EnumPduType.SetPdu, EnumPduType.TrapV2Pdu, EnumPduType.InformPdu, EnumPduType.ReportPdu })
 			{
 				SnmpPdu pdu = new SnmpPdu();
 				pdu.Version = SnmpVersion.Version2;

@@ -130,7 +130,7 @@ namespace SnmpSource.Tests
 				SnmpSession session = new SnmpSession();
 				session.Timeout = 300;
 				List<SnmpErrorStatus> codes = new List<SnmpErrorStatus>();
-				session.Processes += (code, pdu, to, from) => { lock (codes) codes.Add(code); };
+				session.Processes += (code, pdu, to, from) => { lock (codes) codes.Add(code); throw new InvalidOperationException(); };
 				SnmpPdu bulk = Get(SnmpVersion.Version1, "1.3.6.1.2.1.2");
 				bulk.PduType = EnumPduType.GetBulkPdu;
 
@@ -138,8 +138,16 @@ namespace SnmpSource.Tests
 				Assert.True(SpinWait.SpinUntil(() => session.AsyncPendingCount == 0, 5000));
 				session.AsyncRequest("127.0.0.1", Port(silent), Get(SnmpVersion.Version2, "1.3.6.1.2.1.1.5.0"));
 				Assert.True(SpinWait.SpinUntil(() => session.AsyncPendingCount == 0, 5000));
+				// A name with an empty label fails to resolve on this machine, without a query.
+				session.AsyncRequest("bad..host", Port(silent), Get(SnmpVersion.Version2, "1.3.6.1.2.1.1.5.0"));
+				Assert.True(SpinWait.SpinUntil(() => session.AsyncPendingCount == 0, 5000));
 
-				Assert.Equal(new SnmpErrorStatus[] { SnmpErrorStatus.versionIncompatible, SnmpErrorStatus.socketErr }, codes.ToArray());
+				Assert.Equal(new SnmpErrorStatus[] { SnmpErrorStatus.versionIncompatible, SnmpErrorStatus.socketErr, SnmpErrorStatus.socketErr }, codes.ToArray());
+
+				SnmpSession unheard = new SnmpSession();
+				unheard.Timeout = 300;
+				unheard.AsyncRequest("127.0.0.1", Port(silent), Get(SnmpVersion.Version2, "1.3.6.1.2.1.1.5.0"));
+				Assert.True(SpinWait.SpinUntil(() => unheard.AsyncPendingCount == 0, 5000));
 			}
 		}
 	}

@@ -34,12 +34,17 @@ namespace SnmpSource.Tests
 			List<SnmpPdu> received = new List<SnmpPdu>();
 			AutoResetEvent arrived = new AutoResetEvent(false);
 			Trap trap = new Trap();
-			trap.TrapProcesses += (pdu, from) => { lock (received) received.Add(pdu); arrived.Set(); };
 			trap.IsLogging = true;
 			trap.LogFileName = log;
 			trap.TrapListenPort = FreePort();
 			trap.Enable();
 
+			// A trap before any handler is attached, and bytes that do not decode, are dropped.
+			Send(PduTests.V1Trap(), trap.TrapListenPort);
+			using (UdpClient sender = SessionTests.Peer())
+				sender.Send(new byte[] { 1, 2, 3 }, 3, new IPEndPoint(IPAddress.Loopback, trap.TrapListenPort));
+			Thread.Sleep(500);
+			trap.TrapProcesses += (pdu, from) => { lock (received) received.Add(pdu); arrived.Set(); };
 			Send(PduTests.V1Trap(), trap.TrapListenPort);
 			Assert.True(arrived.WaitOne(5000));
 			PduTests.AssertIsV1Trap(received[0]);
