@@ -5,7 +5,7 @@ namespace SnmpSource
 	/// <summary>
 	/// Summary description for SnmpApplicationExceptionBase.
 	/// </summary>
-	internal abstract class SnmpApplicationExceptionBase : SB
+	internal abstract class SnmpApplicationExceptionBase : SnmpBase
 	{
 		protected byte	bertag;
 

@@ -3,7 +3,7 @@ namespace SnmpSource
 	/// <summary>
 	/// Summary description for SnmpCounter32.
 	/// </summary>
-	internal class SnmpCounter32 : SUI
+	internal class SnmpCounter32 : SnmpUnsignedInteger
 	{
 		/// <summary>
 		/// Intializes a new instance of the SnmpCounter32 class.

@@ -3,7 +3,7 @@ namespace SnmpSource
 	/// <summary>
 	/// Summary description for SnmpGauge32.
 	/// </summary>
-	internal class SnmpGauge32 : SUI
+	internal class SnmpGauge32 : SnmpUnsignedInteger
 	{
 		/// <summary>
 		/// Intializes a new instance of the SnmpGauge32 class.

@@ -3,7 +3,7 @@ namespace SnmpSource
 	/// <summary>
 	/// Summary description for SnmpGetBulkPDU.
 	/// </summary>
-	internal class SnmpGetBulkPDU : SPB
+	internal class SnmpGetBulkPDU : SnmpPduBase
 	{
 		/// <summary>
 		/// Intializes a new instance of the SnmpGetBulkPDU class.

@@ -3,7 +3,7 @@ namespace SnmpSource
 	/// <summary>
 	/// Summary description for SnmpGetNextPDU.
 	/// </summary>
-	internal class SnmpGetNextPDU : SPB
+	internal class SnmpGetNextPDU : SnmpPduBase
 	{
 		/// <summary>
 		/// Intializes a new instance of the SnmpGetNextPDU class.

@@ -3,7 +3,7 @@ namespace SnmpSource
 	/// <summary>
 	/// Summary description for SnmpGetPDU.
 	/// </summary>
-	internal class SnmpGetPDU : SPB
+	internal class SnmpGetPDU : SnmpPduBase
 	{
 		/// <summary>
 		/// Intializes a new instance of the SnmpGetPDU class.

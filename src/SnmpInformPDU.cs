@@ -3,7 +3,7 @@ namespace SnmpSource
 	/// <summary>
 	/// Summary description for SnmpInformPDU.
 	/// </summary>
-	internal class SnmpInformPDU : SPB
+	internal class SnmpInformPDU : SnmpPduBase
 	{
 		/// <summary>
 		/// Intializes a new instance of the SnmpInformPDU class.

@@ -3,9 +3,9 @@ using System;
 namespace SnmpSource
 {
 	/// <summary>
-	/// Summary description for SNull.
+	/// Summary description for SnmpNull.
 	/// </summary>
-	internal class SnmpNull : SB
+	internal class SnmpNull : SnmpBase
 	{
 		/// <summary>
 		/// Intializes a new instance of the SnmpNull class.

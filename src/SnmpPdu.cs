@@ -79,19 +79,19 @@ namespace SnmpSource
 		/// <param name="r"></param>
 		public void Decoding(byte[] r)
 		{
-			SE se = new SE();
+			SnmpDecoder se = new SnmpDecoder();
 			se.AnalyseBuffer(ref r);
 			try
 			{
-				SSN s = ((SSN) se.SnmpObjects[0]);
-				SIG sver = (SIG) s.SnmpObjects[0];
+				SnmpSequence s = ((SnmpSequence) se.SnmpObjects[0]);
+				SnmpInteger sver = (SnmpInteger) s.SnmpObjects[0];
 				// Checks the version already stored on this object as well as the received one, so
 				// set Version to 1 or 2c before decoding.
 				if ((int) version > 1 || sver.Data > 1)
 					throw new ApplicationException("Version 3 is not support in this version.");
-				this.version = (SnmpVersion) ((SIG) s.SnmpObjects[0]).Data;
-				this.community = ((SOS)(s.SnmpObjects[1])).Data;
-				SPB spb = (SPB)s.SnmpObjects[2];
+				this.version = (SnmpVersion) ((SnmpInteger) s.SnmpObjects[0]).Data;
+				this.community = ((SnmpOctetString)(s.SnmpObjects[1])).Data;
+				SnmpPduBase spb = (SnmpPduBase)s.SnmpObjects[2];
 				this.pdutype = spb.PduType;
 				switch (this.pdutype)
 				{
@@ -103,28 +103,28 @@ namespace SnmpSource
 					case EnumPduType.TrapV2Pdu:
 					case EnumPduType.ReportPdu:
 						// These PDUs share request ID, error status, error index and bindings.
-						this.RequestID = ((SIG)spb.SnmpObjects[0]).Data;
-						this.ErrorStatus = (SnmpErrorStatus)((SIG)spb.SnmpObjects[1]).Data;
-						this.ErrorIndex = ((SIG)spb.SnmpObjects[2]).Data;
-						this.InnerVariables.Decode((SSN)spb.SnmpObjects[3]);
+						this.RequestID = ((SnmpInteger)spb.SnmpObjects[0]).Data;
+						this.ErrorStatus = (SnmpErrorStatus)((SnmpInteger)spb.SnmpObjects[1]).Data;
+						this.ErrorIndex = ((SnmpInteger)spb.SnmpObjects[2]).Data;
+						this.InnerVariables.Decode((SnmpSequence)spb.SnmpObjects[3]);
 						break;
 					case EnumPduType.GetBulkPdu:
-						this.RequestID = ((SIG)spb.SnmpObjects[0]).Data;
+						this.RequestID = ((SnmpInteger)spb.SnmpObjects[0]).Data;
 						// In GetBulk the error status and index slots carry non-repeaters and
 						// max-repetitions instead.
-						this.BulkNonRepeaters = ((SIG)spb.SnmpObjects[1]).Data;
-						this.BulkMaxRepetitions = ((SIG)spb.SnmpObjects[2]).Data;
-						this.InnerVariables.Decode((SSN)spb.SnmpObjects[3]);
+						this.BulkNonRepeaters = ((SnmpInteger)spb.SnmpObjects[1]).Data;
+						this.BulkMaxRepetitions = ((SnmpInteger)spb.SnmpObjects[2]).Data;
+						this.InnerVariables.Decode((SnmpSequence)spb.SnmpObjects[3]);
 						break;
 					case EnumPduType.TrapV1Pdu:
 						// A version 1 trap has its own layout: enterprise, agent address, generic
 						// and specific trap, timestamp, then bindings.
-						this.V1Enterprise = ((SOI)spb.SnmpObjects[0]).Data;
-						this.V1remoteipaddress = ((SIA)spb.SnmpObjects[1]).Data;
-						this.V1GenericTrap = (SnmpV1TrapType)((SIG)spb.SnmpObjects[2]).Data;
-						this.V1SpecificTrap = ((SIG)spb.SnmpObjects[3]).Data;
+						this.V1Enterprise = ((SnmpObjectIdentifier)spb.SnmpObjects[0]).Data;
+						this.V1remoteipaddress = ((SnmpIPAddress)spb.SnmpObjects[1]).Data;
+						this.V1GenericTrap = (SnmpV1TrapType)((SnmpInteger)spb.SnmpObjects[2]).Data;
+						this.V1SpecificTrap = ((SnmpInteger)spb.SnmpObjects[3]).Data;
 						this.V1TimeStamp = ((SnmpTimerTicks)spb.SnmpObjects[4]).Data;
-						this.InnerVariables.Decode((SSN)spb.SnmpObjects[5]);
+						this.InnerVariables.Decode((SnmpSequence)spb.SnmpObjects[5]);
 						break;
 					default:throw new ApplicationException("SNMP error: Unknown Pdu Type.");
 				}
@@ -147,13 +147,13 @@ namespace SnmpSource
 		{
 			// Throws for PDU types the chosen version cannot carry, before any bytes are built.
 			CheckVersionCompatiblility();
-			SE se = new SE();
-			SSN s = new SSN();
+			SnmpDecoder se = new SnmpDecoder();
+			SnmpSequence s = new SnmpSequence();
 			if (this.version == SnmpVersion.Version1)
-				s.SnmpObjects.Add(new SIG(0));
+				s.SnmpObjects.Add(new SnmpInteger(0));
 			else
-                s.SnmpObjects.Add(new SIG(1));
-            s.SnmpObjects.Add(new SOS(this.community));
+                s.SnmpObjects.Add(new SnmpInteger(1));
+            s.SnmpObjects.Add(new SnmpOctetString(this.community));
             switch (pdutype)
 			{
 					//Version 1, 2 & 3 
@@ -165,34 +165,34 @@ namespace SnmpSource
 				case EnumPduType.TrapV2Pdu:
 				case EnumPduType.ReportPdu:
 					//Device usual Pdu
-					SPB pdu = new SPB();
+					SnmpPduBase pdu = new SnmpPduBase();
 					pdu.PduType = this.pdutype;
-					pdu.SnmpObjects.Add(new SIG(this.RequestID));
-					pdu.SnmpObjects.Add(new SIG((int) this.ErrorStatus));
-					pdu.SnmpObjects.Add(new SIG(this.ErrorIndex));
+					pdu.SnmpObjects.Add(new SnmpInteger(this.RequestID));
+					pdu.SnmpObjects.Add(new SnmpInteger((int) this.ErrorStatus));
+					pdu.SnmpObjects.Add(new SnmpInteger(this.ErrorIndex));
 					pdu.SnmpObjects.Add(this.variablebinding.Encode());
 					s.SnmpObjects.Add(pdu);
 					break;
 				case EnumPduType.GetBulkPdu:
 					//Device Bulk Pdu
-					SPB bulkpdu = new SPB();
+					SnmpPduBase bulkpdu = new SnmpPduBase();
 					bulkpdu.PduType = this.pdutype;
-					bulkpdu.SnmpObjects.Add(new SIG(this.RequestID));
+					bulkpdu.SnmpObjects.Add(new SnmpInteger(this.RequestID));
 					// Non-repeaters and max-repetitions take the places of error status and error
 					// index.
-					bulkpdu.SnmpObjects.Add(new SIG(this.BulkNonRepeaters));
-					bulkpdu.SnmpObjects.Add(new SIG(this.BulkMaxRepetitions));
+					bulkpdu.SnmpObjects.Add(new SnmpInteger(this.BulkNonRepeaters));
+					bulkpdu.SnmpObjects.Add(new SnmpInteger(this.BulkMaxRepetitions));
 					bulkpdu.SnmpObjects.Add(this.variablebinding.Encode());
 					s.SnmpObjects.Add(bulkpdu);
 					break;
 				case EnumPduType.TrapV1Pdu:
 					//Device Trap
-					SPB trappdu = new SPB();
+					SnmpPduBase trappdu = new SnmpPduBase();
 					trappdu.PduType = this.pdutype;
-					trappdu.SnmpObjects.Add(new SOI(this.V1Enterprise));
-					trappdu.SnmpObjects.Add(new SIA(this.V1remoteipaddress));
-					trappdu.SnmpObjects.Add(new SIG((int) this.V1GenericTrap));
-					trappdu.SnmpObjects.Add(new SIG(this.V1SpecificTrap));
+					trappdu.SnmpObjects.Add(new SnmpObjectIdentifier(this.V1Enterprise));
+					trappdu.SnmpObjects.Add(new SnmpIPAddress(this.V1remoteipaddress));
+					trappdu.SnmpObjects.Add(new SnmpInteger((int) this.V1GenericTrap));
+					trappdu.SnmpObjects.Add(new SnmpInteger(this.V1SpecificTrap));
 					trappdu.SnmpObjects.Add(new SnmpTimerTicks(this.V1TimeStamp));
 					trappdu.SnmpObjects.Add(this.variablebinding.Encode());
 					s.SnmpObjects.Add(trappdu);

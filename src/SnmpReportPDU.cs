@@ -3,7 +3,7 @@ namespace SnmpSource
 	/// <summary>
 	/// Summary description for SnmpReportPDU.
 	/// </summary>
-	internal class SnmpReportPDU : SPB
+	internal class SnmpReportPDU : SnmpPduBase
 	{
 		/// <summary>
 		/// Intializes a new instance of the SnmpReportPDU class.

@@ -3,7 +3,7 @@ namespace SnmpSource
 	/// <summary>
 	/// Summary description for SnmpResponsePDU.
 	/// </summary>
-	internal class SnmpResponsePDU : SPB
+	internal class SnmpResponsePDU : SnmpPduBase
 	{
 		/// <summary>
 		/// Intializes a new instance of the SnmpResponsePDU class.

@@ -3,7 +3,7 @@ namespace SnmpSource
 	/// <summary>
 	/// Summary description for SnmpSetPDU.
 	/// </summary>
-	internal class SnmpSetPDU : SPB
+	internal class SnmpSetPDU : SnmpPduBase
 	{
 		/// <summary>
 		/// Intializes a new instance of the SnmpSetPDU class.

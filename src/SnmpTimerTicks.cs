@@ -3,7 +3,7 @@ namespace SnmpSource
 	/// <summary>
 	/// Summary description for SnmpTimerTicks.
 	/// </summary>
-	internal class SnmpTimerTicks : SUI
+	internal class SnmpTimerTicks : SnmpUnsignedInteger
 	{
 		/// <summary>
 		/// Intializes a new instance of the SnmpTimerTicks class.

@@ -3,7 +3,7 @@ namespace SnmpSource
 	/// <summary>
 	/// Summary description for SnmpTrapVersion1PDU.
 	/// </summary>
-	internal class SnmpTrapVersion1PDU : SPB
+	internal class SnmpTrapVersion1PDU : SnmpPduBase
 	{
 		/// <summary>
 		/// Intializes a new instance of the SnmpTrapVersion1PDU class.

@@ -3,7 +3,7 @@ namespace SnmpSource
     /// <summary>
     /// Summary description for SnmpTrapVersion2PDU.
     /// </summary>
-    internal class SnmpTrapVersion2PDU : SPB
+    internal class SnmpTrapVersion2PDU : SnmpPduBase
     {
         /// <summary>
         /// Intializes a new instance of the SnmpTrapVersion2PDU class.

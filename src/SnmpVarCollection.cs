@@ -33,26 +33,26 @@ namespace SnmpSource
 		/// Replaces the whole content; each element must be a name/value sequence or the decode
 		/// stops with an exception.
 		/// </summary>
-		internal void Decode(SSN varbindings)
+		internal void Decode(SnmpSequence varbindings)
 		{
 			SnmpVariable var = null;
 			this._variables.Clear();
-			foreach (SB sb in varbindings.SnmpObjects)
+			foreach (SnmpBase sb in varbindings.SnmpObjects)
 			{
 				//SnmpVariableBinding
-				if (sb.GetType() == typeof(SSN))
+				if (sb.GetType() == typeof(SnmpSequence))
 				{
 					var = new SnmpVariable();
-					var.Decode((SSN) sb);
+					var.Decode((SnmpSequence) sb);
 					this._variables.Add(var);
 				}
 				else throw new ApplicationException("SnmpVarCollection: Wrong type.");
 			}
 		}
 	
-		internal SSN Encode()
+		internal SnmpSequence Encode()
 		{
-			SSN varbindings = new SSN();
+			SnmpSequence varbindings = new SnmpSequence();
 			foreach (SnmpVariable var in this._variables)
 			{
 				varbindings.SnmpObjects.Add(var.Encode());

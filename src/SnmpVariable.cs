@@ -126,33 +126,33 @@ namespace SnmpSource
 		/// Expects exactly two objects, the name and the value. Any failing check throws before
 		/// Type is changed, but the OID may already be replaced.
 		/// </summary>
-		internal void Decode(SSN var)
+		internal void Decode(SnmpSequence var)
 		{
 			if (var.SnmpObjects.Count != 2)
 				throw new ApplicationException("SnmpVariable: Variable sequence error.");
 			// Cleared first so a value type without a Data property leaves Data null rather than
 			// the previous value.
 			_value = null;
-			if (var.SnmpObjects[0].GetType() != typeof(SOI))
+			if (var.SnmpObjects[0].GetType() != typeof(SnmpObjectIdentifier))
 				throw new ApplicationException("SnmpVarialbe: Object Identifier error.");
-			OID = ((SOI)var.SnmpObjects[0]).Data;
+			OID = ((SnmpObjectIdentifier)var.SnmpObjects[0]).Data;
 
-			SB sb = var.SnmpObjects[1];
+			SnmpBase sb = var.SnmpObjects[1];
 			System.Type t = sb.GetType();
 			if (t == typeof(SnmpNull))
 				_type = (int) SnmpVarType.Null;
-			else if (t == typeof(SIG))
+			else if (t == typeof(SnmpInteger))
 				_type = (int) SnmpVarType.INT;
-			else if (t == typeof(SOS))
+			else if (t == typeof(SnmpOctetString))
             {
 				_type = (int) SnmpVarType.STRING;
                 // The raw bytes are kept alongside Data so binary strings survive when Data holds
                 // a decoded string.
-                this._BinData = ((SOS)sb).VArray;
+                this._BinData = ((SnmpOctetString)sb).VArray;
             }
-			else if (t == typeof(SOI))
+			else if (t == typeof(SnmpObjectIdentifier))
 				_type = (int) SnmpVarType.OID;
-			else if (t == typeof(SIA))
+			else if (t == typeof(SnmpIPAddress))
 				_type = (int) SnmpVarType.IP;
 			else if (t == typeof(SnmpCounter32))
 				_type = (int) SnmpVarType.COUNTER32;
@@ -160,13 +160,13 @@ namespace SnmpSource
 				_type = (int) SnmpVarType.GAUGE32;
 			else if (t == typeof(SnmpTimerTicks))
 				_type = (int) SnmpVarType.TIMERTICKS;
-			else if (t == typeof(SO))
+			else if (t == typeof(SnmpOpaque))
 				_type = (int) SnmpVarType.OPAQUE;
-			else if (t == typeof(SNP))
+			else if (t == typeof(SnmpNsap))
 				_type = NsapType;
-			else if (t == typeof(SC64))
+			else if (t == typeof(SnmpCounter64))
 				_type = (int) SnmpVarType.COUNTER64;
-			else if (t == typeof(SUI))
+			else if (t == typeof(SnmpUnsignedInteger))
 				_type = (int) SnmpVarType.UINT;
 			else if (t == typeof(SnmpNoSuchObject))
 				_type = NoSuchObjectType;
@@ -186,10 +186,10 @@ namespace SnmpSource
 		/// Builds the name/value sequence. Numeric and string types with a null value encode as
 		/// zero or an empty string, but OID and IP throw instead.
 		/// </summary>
-		internal SSN Encode()
+		internal SnmpSequence Encode()
 		{
-			SSN var = new SSN();
-			var.SnmpObjects.Add(new SOI(this._oid));
+			SnmpSequence var = new SnmpSequence();
+			var.SnmpObjects.Add(new SnmpObjectIdentifier(this._oid));
 			switch (this._type)
 			{
 				case (int) SnmpVarType.COUNTER32:
@@ -213,53 +213,53 @@ namespace SnmpSource
 				
 				case (int) SnmpVarType.OPAQUE: 
 				    if (_value == null)
-					    var.SnmpObjects.Add(new SO(""));
-				    else var.SnmpObjects.Add(new SO((string)this._value));
+					    var.SnmpObjects.Add(new SnmpOpaque(""));
+				    else var.SnmpObjects.Add(new SnmpOpaque((string)this._value));
 					return var;
 
 				case NsapType:
 					if (_value == null)
-						var.SnmpObjects.Add(new SNP(""));
-					else var.SnmpObjects.Add(new SNP((string)this._value));
+						var.SnmpObjects.Add(new SnmpNsap(""));
+					else var.SnmpObjects.Add(new SnmpNsap((string)this._value));
 					return var;
 
 				case (int) SnmpVarType.COUNTER64:
 					if (_value == null)
-						var.SnmpObjects.Add(new SC64(0));
-					else var.SnmpObjects.Add(new SC64((ulong)this._value));
+						var.SnmpObjects.Add(new SnmpCounter64(0));
+					else var.SnmpObjects.Add(new SnmpCounter64((ulong)this._value));
 					return var;
 
 				case (int) SnmpVarType.UINT:
                     if (_value == null)
-						var.SnmpObjects.Add(new SUI(0));
-				    else var.SnmpObjects.Add(new SUI((uint)this._value));
+						var.SnmpObjects.Add(new SnmpUnsignedInteger(0));
+				    else var.SnmpObjects.Add(new SnmpUnsignedInteger((uint)this._value));
 					return var;
 
 				case (int) SnmpVarType.INT:
 					if (_value != null)
 					{
 						int i = (int) this._value;
-						var.SnmpObjects.Add(new SIG(i));
+						var.SnmpObjects.Add(new SnmpInteger(i));
 					}
-					else var.SnmpObjects.Add(new SIG(0));
+					else var.SnmpObjects.Add(new SnmpInteger(0));
 					return var;
 
 				case (int) SnmpVarType.STRING:
 					if (this._value == null)
-						var.SnmpObjects.Add(new SOS(""));
+						var.SnmpObjects.Add(new SnmpOctetString(""));
 					else 
 					{						
 						string s;
 						if (this._value.GetType() == typeof(String))
 						{
 							s = (String) this._value;
-							var.SnmpObjects.Add(new SOS(s));
+							var.SnmpObjects.Add(new SnmpOctetString(s));
 							return var;
 						}
 						else
 						{
 							byte[] b = (byte[])this._value;
-							var.SnmpObjects.Add(new SOS(b));
+							var.SnmpObjects.Add(new SnmpOctetString(b));
 						}
 					}
 					return var;
@@ -272,7 +272,7 @@ namespace SnmpSource
 					else
 					{
                         string s = (string) this._value;
-                        var.SnmpObjects.Add(new SOI(s));
+                        var.SnmpObjects.Add(new SnmpObjectIdentifier(s));
 					}
 					return var;
 
@@ -284,7 +284,7 @@ namespace SnmpSource
 					else
 					{
                         string s = (string) this._value;
-                        var.SnmpObjects.Add(new SIA(s));
+                        var.SnmpObjects.Add(new SnmpIPAddress(s));
 					}
 					return var;
 					

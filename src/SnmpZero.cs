@@ -5,7 +5,7 @@ namespace SnmpSource
 	/// <summary>
 	/// Summary description for SnmpZero.
 	/// </summary>
-	internal class SnmpZero : SB
+	internal class SnmpZero : SnmpBase
 	{
 		/// <summary>
 		/// Intializes a new instance of the SnmpZero class.

@@ -3,9 +3,9 @@ using System;
 namespace SnmpSource
 {
 	/// <summary>
-	/// Summary description for SUI.
+	/// Summary description for SnmpUnsignedInteger.
 	/// </summary>
-	internal class SUI : SB
+	internal class SnmpUnsignedInteger : SnmpBase
 	{
 		protected byte bertag;
 
@@ -14,18 +14,18 @@ namespace SnmpSource
 		/// </summary>
 		private uint munsignedinteger;
 		/// <summary>
-		/// Intializes a new instance of the SUI class.
+		/// Intializes a new instance of the SnmpUnsignedInteger class.
 		/// </summary>
-		public SUI()
+		public SnmpUnsignedInteger()
 		{
 			munsignedinteger = 0;
 			bertag = (byte) EnumBERTag.sb_unsigned32;
 		}
 		/// <summary>
-		/// Intializes a new instance of the SUI class that contains unsigned integer number.
+		/// Intializes a new instance of the SnmpUnsignedInteger class that contains unsigned integer number.
 		/// </summary>
 		/// <param name="usignedinteger">Unsigned Integer</param>
-		public SUI(uint usignedinteger)
+		public SnmpUnsignedInteger(uint usignedinteger)
 		{
 			munsignedinteger = 0;
 			bertag = (byte) EnumBERTag.sb_unsigned32;
@@ -41,7 +41,7 @@ namespace SnmpSource
 			{
 				ByteArray.DecreaseByteArray(ref buffer, 1);
 				
-				uint j = SL.Resolve(ref buffer);
+				uint j = SnmpLength.Resolve(ref buffer);
 				
 				uint i = 0;
 				if (j > 0)

@@ -3,21 +3,21 @@ using System;
 namespace SnmpSource
 {
 	/// <summary>
-	/// Summary description for SPB.
+	/// Summary description for SnmpPduBase.
 	/// </summary>
-	internal class SPB : SB
+	internal class SnmpPduBase : SnmpBase
 	{
 		/// <summary>
 		/// The required storage of snmpobject.
 		/// </summary>
-		private SBC members;
+		private SnmpBaseCollection members;
 
         /// <summary>
-        /// Intializes a new instance of the SPB class.
+        /// Intializes a new instance of the SnmpPduBase class.
         /// </summary>
-        public SPB()
+        public SnmpPduBase()
         {
-            members = new SBC();
+            members = new SnmpBaseCollection();
         }
 
 		/// <summary>
@@ -35,7 +35,7 @@ namespace SnmpSource
 			{
 				ByteArray.DecreaseByteArray(ref buffer, 1);
 				members.Clear();
-				uint length = SL.Resolve(ref buffer);
+				uint length = SnmpLength.Resolve(ref buffer);
 				byte[] temp = ByteArray.DecreaseByteArray(ref buffer, (int)length);
 				if (temp == null)
 					throw new System.ApplicationException("Snmp Type Mismatch");
@@ -45,7 +45,7 @@ namespace SnmpSource
 				while(member.Length > 0)
 				{
 					type = member[0];
-					SB sb_temp = Application.FindObjectByType(type);
+					SnmpBase sb_temp = Decoder.FindObjectByType(type);
 					if (sb_temp != null)
 					{
 						sb_temp.AnalyseBuffer(ref member);
@@ -70,22 +70,22 @@ namespace SnmpSource
 		{
 			System.IO.MemoryStream buffer = new System.IO.MemoryStream();
 			int tmpoffset=0;
-			foreach (SB obj in members)
+			foreach (SnmpBase obj in members)
 			{
 				buffer.Write(obj.ToByteArray(), 0, obj.ToByteArray().Length);
 				tmpoffset += obj.ToByteArray().Length;
 			}
-			byte[] buffer1 = new byte[1 + SL.Resolve((uint)tmpoffset).Length + tmpoffset];
+			byte[] buffer1 = new byte[1 + SnmpLength.Resolve((uint)tmpoffset).Length + tmpoffset];
 			buffer1[0] = bertag;
-			Array.Copy(SL.Resolve((uint)tmpoffset), 0, buffer1, 1, SL.Resolve((uint)tmpoffset).Length);
-			Array.Copy(buffer.GetBuffer(), 0, buffer1, 1 + SL.Resolve((uint)tmpoffset).Length, tmpoffset);
+			Array.Copy(SnmpLength.Resolve((uint)tmpoffset), 0, buffer1, 1, SnmpLength.Resolve((uint)tmpoffset).Length);
+			Array.Copy(buffer.GetBuffer(), 0, buffer1, 1 + SnmpLength.Resolve((uint)tmpoffset).Length, tmpoffset);
 			return buffer1;
 		}
 
 		/// <summary>
 		/// Gets the snmpobjects in this class.
 		/// </summary>
-		public SBC SnmpObjects 
+		public SnmpBaseCollection SnmpObjects 
 		{
 			get 
 			{

@@ -3,9 +3,9 @@ using System;
 namespace SnmpSource
 {
 	/// <summary>
-	/// Summary description for SL.
+	/// Summary description for SnmpLength.
 	/// </summary>
-	internal class SL
+	internal class SnmpLength
 	{
 		/// <summary>
 		/// True, if length in packet is indefinite.

@@ -3,9 +3,9 @@ using System;
 namespace SnmpSource
 {
 	/// <summary>
-	/// Summary description for SOI.
+	/// Summary description for SnmpObjectIdentifier.
 	/// </summary>
-	internal class SOI : SB
+	internal class SnmpObjectIdentifier : SnmpBase
 	{
 		/// <summary>
 		/// The object identifier string;
@@ -13,17 +13,17 @@ namespace SnmpSource
 		private string mobjectidentifier;
 
 		/// <summary>
-		/// Intializes a new instance of the SOI class.
+		/// Intializes a new instance of the SnmpObjectIdentifier class.
 		/// </summary>
-		public SOI()
+		public SnmpObjectIdentifier()
 		{
 			mobjectidentifier = "";
 		}
 		/// <summary>
-		/// Intializes a new instance of the SOI class that contains object identifier.
+		/// Intializes a new instance of the SnmpObjectIdentifier class that contains object identifier.
 		/// </summary>
 		/// <param name="objectidentifier">object identifier</param>
-		public SOI(string objectidentifier)
+		public SnmpObjectIdentifier(string objectidentifier)
 		{
 			mobjectidentifier = "";
 			if (objectidentifier != null)
@@ -47,7 +47,7 @@ namespace SnmpSource
 
 			ByteArray.DecreaseByteArray(ref buffer, 1);
 
-			uint length = SL.Resolve(ref buffer);
+			uint length = SnmpLength.Resolve(ref buffer);
 
 			temp_array = ByteArray.DecreaseByteArray(ref buffer, (int)length);
 			if (temp_array == null)
@@ -106,10 +106,10 @@ namespace SnmpSource
 				offset+=GetSubIdBytes(value).Length;
 			}
 			
-			byte[] buffer1 = new byte[1 + SL.Resolve((uint)offset).Length + offset];
+			byte[] buffer1 = new byte[1 + SnmpLength.Resolve((uint)offset).Length + offset];
             buffer1[0] = (byte)EnumBERTag.sb_object_identifier;
-            Array.Copy(SL.Resolve((uint)offset), 0, buffer1, 1, SL.Resolve((uint)offset).Length);
-            Array.Copy(buffer, 0, buffer1, 1 + SL.Resolve((uint)offset).Length, offset);
+            Array.Copy(SnmpLength.Resolve((uint)offset), 0, buffer1, 1, SnmpLength.Resolve((uint)offset).Length);
+            Array.Copy(buffer, 0, buffer1, 1 + SnmpLength.Resolve((uint)offset).Length, offset);
             return buffer1;
 		}
 

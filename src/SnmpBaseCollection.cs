@@ -4,9 +4,9 @@ using System.Collections;
 namespace SnmpSource
 {
 	/// <summary>
-	/// Summary description for SBC.
+	/// Summary description for SnmpBaseCollection.
 	/// </summary>
-	internal class SBC : ICollection
+	internal class SnmpBaseCollection : ICollection
 	{
 		/// <summary>
 		/// Required storage for snmpobject.
@@ -14,17 +14,17 @@ namespace SnmpSource
 		private System.Collections.ArrayList members;
 
 		/// <summary>
-		/// Intializes a new instance of the SBC class.
+		/// Intializes a new instance of the SnmpBaseCollection class.
 		/// </summary>
-		public SBC()
+		public SnmpBaseCollection()
 		{
             members = ArrayList.Synchronized(new ArrayList());
 		}
 		/// <summary>
 		/// Adds a snmpobject into the members.
 		/// </summary>
-		/// <param name="snmpobject">SB</param>
-		public void Add(SB snmpobject)
+		/// <param name="snmpobject">SnmpBase</param>
+		public void Add(SnmpBase snmpobject)
 		{
 			members.Add(snmpobject);
 		}
@@ -56,7 +56,7 @@ namespace SnmpSource
 		/// Removes the specific snmpobject object.
 		/// </summary>
 		/// <param name="snmpobject"></param>
-		public void Remove(SB snmpobject)
+		public void Remove(SnmpBase snmpobject)
 		{
 			members.Remove(snmpobject);
 		}
@@ -95,7 +95,7 @@ namespace SnmpSource
 		/// <summary>
 		/// Access the object by index.
 		/// </summary>
-		public SB this[int index]
+		public SnmpBase this[int index]
 		{
 			get 
 			{
@@ -103,7 +103,7 @@ namespace SnmpSource
 				{
 					throw new  System.IndexOutOfRangeException();
 				}						
-				return (SB)members[index];
+				return (SnmpBase)members[index];
 			}
 		}
 		/// <summary>

@@ -3,20 +3,20 @@ using System;
 namespace SnmpSource
 {
 	/// <summary>
-	/// Summary description for SST.
+	/// Summary description for SnmpSetOf.
 	/// </summary>
-	internal class SST : SB
+	internal class SnmpSetOf : SnmpBase
 	{
 		/// <summary>
 		/// Required storage for snmpobject.
 		/// </summary>
-		private SBC members;
+		private SnmpBaseCollection members;
 		/// <summary>
-		/// Intializes a new instance of the SST class.
+		/// Intializes a new instance of the SnmpSetOf class.
 		/// </summary>
-		public SST()
+		public SnmpSetOf()
 		{
-			members = new SBC();
+			members = new SnmpBaseCollection();
 		}
 		/// <summary>
 		/// Resolve the input byte array to the snmp object.
@@ -32,18 +32,18 @@ namespace SnmpSource
 			ByteArray.DecreaseByteArray(ref buffer, 1);
 			bool indefinate = false;
 
-			uint j = SL.Resolve(ref buffer);
+			uint j = SnmpLength.Resolve(ref buffer);
 			byte[] temp = null;
 			if (j > 0)
 			{
 				temp = ByteArray.DecreaseByteArray(ref buffer, (int)j);
 			}
-			else if (SL.Indefinate)
+			else if (SnmpLength.Indefinate)
 			{
 				temp = ByteArray.DecreaseByteArray(ref buffer, buffer.Length);
 				indefinate = true;
 			}
-			else // zero length: SL.Resolve has already taken the length byte
+			else // zero length: SnmpLength.Resolve has already taken the length byte
 			{
 				return;
 			}
@@ -64,7 +64,7 @@ namespace SnmpSource
 					ByteArray.DecreaseByteArray(ref member, 2);
 					break;
 				}
-				SB sb_temp = Application.FindObjectByType(type);
+				SnmpBase sb_temp = Decoder.FindObjectByType(type);
 				if (sb_temp!= null)
 				{
 					sb_temp.AnalyseBuffer(ref member);
@@ -93,22 +93,22 @@ namespace SnmpSource
 		{
 			System.IO.MemoryStream buffer = new System.IO.MemoryStream();
 			int tmpoffset=0;
-			foreach (SB sb_object in members)
+			foreach (SnmpBase sb_object in members)
 			{
 				buffer.Write(sb_object.ToByteArray(), 0, sb_object.ToByteArray().Length);
 				tmpoffset += sb_object.ToByteArray().Length;
 			}
-			byte[] buffer1 = new byte[1 + SL.Resolve((uint)tmpoffset).Length + tmpoffset];
+			byte[] buffer1 = new byte[1 + SnmpLength.Resolve((uint)tmpoffset).Length + tmpoffset];
 			buffer1[0] = (byte) EnumBERTag.sb_set_of ;
-			Array.Copy(SL.Resolve((uint)tmpoffset), 0, buffer1, 1, SL.Resolve((uint)tmpoffset).Length);
-			Array.Copy(buffer.GetBuffer(), 0, buffer1, 1 + SL.Resolve((uint)tmpoffset).Length, tmpoffset);
+			Array.Copy(SnmpLength.Resolve((uint)tmpoffset), 0, buffer1, 1, SnmpLength.Resolve((uint)tmpoffset).Length);
+			Array.Copy(buffer.GetBuffer(), 0, buffer1, 1 + SnmpLength.Resolve((uint)tmpoffset).Length, tmpoffset);
 			return buffer1;
 		}
 
 		/// <summary>
 		/// Gets all the snmpobjects in this class.
 		/// </summary>
-		public SBC SnmpObjects
+		public SnmpBaseCollection SnmpObjects
 		{
 			get
 			{

@@ -3,26 +3,26 @@ using System;
 namespace SnmpSource
 {
 	/// <summary>
-	/// Summary description for SC64.
+	/// Summary description for SnmpCounter64.
 	/// </summary>
-	internal class SC64 : SB
+	internal class SnmpCounter64 : SnmpBase
 	{
 		/// <summary>
 		/// The counter 64 storage.
 		/// </summary>
 		private ulong mcounter64;
 		/// <summary>
-		/// Intializes a new instance of the SC64 class.
+		/// Intializes a new instance of the SnmpCounter64 class.
 		/// </summary>
-		public SC64()
+		public SnmpCounter64()
 		{
 			mcounter64 = 0;
 		}
 		/// <summary>
-		/// Intializes a new instance of the SC64 class that contains counter64.
+		/// Intializes a new instance of the SnmpCounter64 class that contains counter64.
 		/// </summary>
 		/// <param name="counter64"></param>
-		public SC64(ulong counter64)
+		public SnmpCounter64(ulong counter64)
 		{
 			mcounter64 = 0;
 			mcounter64 = counter64;
@@ -36,7 +36,7 @@ namespace SnmpSource
 			if (buffer[0] != (byte)EnumBERTag.sb_counter64)
 				throw new System.ApplicationException("SNMP Counter64 Error.");
 			ByteArray.DecreaseByteArray(ref buffer, 1);
-			uint length = SL.Resolve(ref buffer);
+			uint length = SnmpLength.Resolve(ref buffer);
 			if (length > 0)
 			{
 				uint temp1 = ByteArray.DecreaseByteArray(ref buffer, 1)[0];
@@ -84,8 +84,8 @@ namespace SnmpSource
 			uint value2 = (uint) (mcounter64 & 0xFFFFFFFF);
 			if (value1 > 0)
 			{
-				Array.Copy(new SUI(value1).ToByteArray(), 0, buffer, tmpoffset, new SUI(value1).ToByteArray().Length);
-				tmpoffset += new SUI(value1).ToByteArray().Length;
+				Array.Copy(new SnmpUnsignedInteger(value1).ToByteArray(), 0, buffer, tmpoffset, new SnmpUnsignedInteger(value1).ToByteArray().Length);
+				tmpoffset += new SnmpUnsignedInteger(value1).ToByteArray().Length;
 				uint tmp = 0xFF000000;
 				byte value = 0;
 				for (int i = 1; i <= 4; i++)
@@ -98,8 +98,8 @@ namespace SnmpSource
 			}
 			else
 			{
-				Array.Copy(new SUI(value2).ToByteArray(), 0, buffer, tmpoffset, new SUI(value2).ToByteArray().Length);
-				tmpoffset += new SUI(value2).ToByteArray().Length;
+				Array.Copy(new SnmpUnsignedInteger(value2).ToByteArray(), 0, buffer, tmpoffset, new SnmpUnsignedInteger(value2).ToByteArray().Length);
+				tmpoffset += new SnmpUnsignedInteger(value2).ToByteArray().Length;
 			}
 			buffer[0] = (byte) EnumBERTag.sb_counter64;
 			byte[] ret = new byte[tmpoffset];

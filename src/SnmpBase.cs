@@ -3,14 +3,14 @@ using System;
 namespace SnmpSource
 {
 	/// <summary>
-	/// Summary description for SB.
+	/// Summary description for SnmpBase.
 	/// </summary>
-	internal abstract class SB
+	internal abstract class SnmpBase
 	{
 		/// <summary>
-		/// The reference of the SE.
+		/// The reference of the SnmpDecoder.
 		/// </summary>
-		private SE mapplication;
+		private SnmpDecoder mdecoder;
 		/// <summary>
 		/// Resolve the input byte array to the snmp object.
 		/// </summary>
@@ -23,24 +23,24 @@ namespace SnmpSource
 		public abstract byte[] ToByteArray();
 
 		/// <summary>
-		/// Intializes a new instance of the SB class.
+		/// Intializes a new instance of the SnmpBase class.
 		/// </summary>
-		public SB()
+		public SnmpBase()
 		{
-			mapplication = null;
+			mdecoder = null;
 		}
 		/// <summary>
-		/// Gets the reference of thr SE that points to this object.
+		/// Gets the reference of the SnmpDecoder that points to this object.
 		/// </summary>
-		internal SE Application
+		internal SnmpDecoder Decoder
 		{
 			get
 			{
-				return mapplication;
+				return mdecoder;
 			}
 			set
 			{
-				mapplication = value;
+				mdecoder = value;
 			}
 		}
 	}

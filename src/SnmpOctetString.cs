@@ -3,35 +3,35 @@ using System;
 namespace SnmpSource
 {
 	/// <summary>
-	/// Summary description for SOS.
+	/// Summary description for SnmpOctetString.
 	/// </summary>
-	internal class SOS : SB
+	internal class SnmpOctetString : SnmpBase
 	{
 		/// <summary>
 		/// The storage for octet string.
 		/// </summary>
 		private byte[] moctetstring;
 		/// <summary>
-		/// Intializes a new instance of the SOS class.
+		/// Intializes a new instance of the SnmpOctetString class.
 		/// </summary>
-		public SOS()
+		public SnmpOctetString()
 		{
 			moctetstring = null;
 		}
 		/// <summary>
-		/// Intializes a new instance of the SOS class that contains byte array data.
+		/// Intializes a new instance of the SnmpOctetString class that contains byte array data.
 		/// </summary>
 		/// <param name="octetstring"></param>
-		public SOS(byte[] octetstring)
+		public SnmpOctetString(byte[] octetstring)
 		{
 			moctetstring = null;		
 			moctetstring = octetstring;
 		}
 		/// <summary>
-		/// Intializes a new instance of the SOS class that contains string data.
+		/// Intializes a new instance of the SnmpOctetString class that contains string data.
 		/// </summary>
 		/// <param name="octetstring"></param>
-		public SOS(string octetstring):this(System.Text.Encoding.Default.GetBytes(octetstring))
+		public SnmpOctetString(string octetstring):this(System.Text.Encoding.Default.GetBytes(octetstring))
 		{}
 		/// <summary>
 		/// Resolve the input byte array to the snmp object.
@@ -44,7 +44,7 @@ namespace SnmpSource
 				throw new System.ApplicationException("Oct String Error");
 			// delete first byte
 			ByteArray.DecreaseByteArray(ref buffer, 1);
-			uint length = SL.Resolve(ref buffer);
+			uint length = SnmpLength.Resolve(ref buffer);
 			byte[] temp = ByteArray.DecreaseByteArray(ref buffer, (int)length);
 			if (temp == null)
 				temp = new byte[0];
@@ -63,8 +63,8 @@ namespace SnmpSource
 			int offset=1;
 			if(moctetstring != null)
 			{
-				Array.Copy(SL.Resolve((uint)moctetstring.Length), 0, buffer, offset, SL.Resolve((uint)moctetstring.Length).Length);
-				offset+=SL.Resolve((uint)moctetstring.Length).Length;
+				Array.Copy(SnmpLength.Resolve((uint)moctetstring.Length), 0, buffer, offset, SnmpLength.Resolve((uint)moctetstring.Length).Length);
+				offset+=SnmpLength.Resolve((uint)moctetstring.Length).Length;
 				if(moctetstring.Length>0)
 				{
 					Array.Copy(moctetstring,0,buffer,offset,moctetstring.Length);	

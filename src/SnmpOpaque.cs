@@ -3,26 +3,26 @@ using System;
 namespace SnmpSource
 {
 	/// <summary>
-	/// Summary description for SO.
+	/// Summary description for SnmpOpaque.
 	/// </summary>
-	internal class SO : SB
+	internal class SnmpOpaque : SnmpBase
 	{
 		/// <summary>
 		/// The storage for opaque.
 		/// </summary>
 		private string mopaque;
 		/// <summary>
-		/// Intializes a new instance of the SO class.
+		/// Intializes a new instance of the SnmpOpaque class.
 		/// </summary>
-		public SO() 
+		public SnmpOpaque() 
 		{
 			mopaque = "";
 		}
 		/// <summary>
-		/// Intializes a new instance of the SO class that contains the opaque.
+		/// Intializes a new instance of the SnmpOpaque class that contains the opaque.
 		/// </summary>
 		/// <param name="opaque"></param>
-		public SO(string opaque) 
+		public SnmpOpaque(string opaque) 
 		{
 			mopaque = "";		
 			mopaque = opaque;
@@ -35,7 +35,7 @@ namespace SnmpSource
 		{
 			if(buffer[0] != (byte)EnumBERTag.sb_opaque)
 				throw new System.ApplicationException("Snmp Opaque Error.");
-			SOS sos_temp = new SOS();
+			SnmpOctetString sos_temp = new SnmpOctetString();
 			buffer[0]=(byte)EnumBERTag.sb_octetstring;
 			sos_temp.AnalyseBuffer(ref buffer);
 			// Latin-1 maps each byte to one char and back, so binary content survives.
@@ -48,7 +48,7 @@ namespace SnmpSource
 		/// <returns></returns>
 		public override byte[] ToByteArray()
 		{
-			SOS sos_temp = new SOS(System.Text.Encoding.GetEncoding(28591).GetBytes(mopaque));
+			SnmpOctetString sos_temp = new SnmpOctetString(System.Text.Encoding.GetEncoding(28591).GetBytes(mopaque));
 			byte[] buffer = sos_temp.ToByteArray();
 			buffer[0] = (byte)EnumBERTag.sb_opaque;
 			return buffer;

@@ -3,26 +3,26 @@ using System;
 namespace SnmpSource
 {
 	/// <summary>
-	/// Summary description for SNP.
+	/// Summary description for SnmpNsap.
 	/// </summary>
-	internal class SNP : SB
+	internal class SnmpNsap : SnmpBase
 	{
 		/// <summary>
 		/// The storage for nsap.
 		/// </summary>
 		private string mnsap;
 		/// <summary>
-		/// Intializes a new instance of the SNP class.
+		/// Intializes a new instance of the SnmpNsap class.
 		/// </summary>
-		public SNP() 
+		public SnmpNsap() 
 		{
 			mnsap = "";
 		}
 		/// <summary>
-		/// Intializes a new instance of the SNP class that contains nsap.
+		/// Intializes a new instance of the SnmpNsap class that contains nsap.
 		/// <param name="nsap"></param>
 		/// </summary>
-		public SNP(string nsap) 
+		public SnmpNsap(string nsap) 
 		{
 			mnsap = "";		
 			mnsap = nsap;
@@ -35,7 +35,7 @@ namespace SnmpSource
 		{
 			if (buffer[0]!=(byte)EnumBERTag.sb_nsap)
 				throw new System.ApplicationException("The Snmp NSAP Error.");
-			SOS sos_temp =  new SOS();
+			SnmpOctetString sos_temp =  new SnmpOctetString();
 			buffer[0]=(byte)EnumBERTag.sb_octetstring;
 			sos_temp.AnalyseBuffer(ref buffer);
 			mnsap=sos_temp.Data;
@@ -47,7 +47,7 @@ namespace SnmpSource
 		/// <returns></returns>
 		public override byte[]  ToByteArray()
 		{
-			SOS sos_temp = new SOS(mnsap);
+			SnmpOctetString sos_temp = new SnmpOctetString(mnsap);
 			byte[] buffer=sos_temp.ToByteArray();
 			buffer[0] = (byte)EnumBERTag.sb_nsap;//0x45
 			return buffer;

@@ -3,26 +3,26 @@ using System;
 namespace SnmpSource
 {
 	/// <summary>
-	/// Summary description for SIG.
+	/// Summary description for SnmpInteger.
 	/// </summary>
-	internal class SIG : SB
+	internal class SnmpInteger : SnmpBase
 	{
 		/// <summary>
 		/// The storage for integer number
 		/// </summary>
 		private int minteger;
 		/// <summary>
-		/// Intializes a new instance of the SIG class.
+		/// Intializes a new instance of the SnmpInteger class.
 		/// </summary>
-		public SIG()
+		public SnmpInteger()
 		{
 			minteger = 0;
 		}
 		/// <summary>
-		/// Intializes a new instance of the SIG class that contains integer number.
+		/// Intializes a new instance of the SnmpInteger class that contains integer number.
 		/// </summary>
 		/// <param name="integer">Integer</param>
-		public SIG(int integer)
+		public SnmpInteger(int integer)
 		{
 			minteger = integer;
 		}
@@ -37,7 +37,7 @@ namespace SnmpSource
 
 			ByteArray.DecreaseByteArray(ref buffer, 1);
 
-			uint j = SL.Resolve(ref buffer);
+			uint j = SnmpLength.Resolve(ref buffer);
 
 			if (j > 0)
 			{

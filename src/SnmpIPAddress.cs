@@ -3,26 +3,26 @@ using System;
 namespace SnmpSource
 {
 	/// <summary>
-	/// Summary description for SIA.
+	/// Summary description for SnmpIPAddress.
 	/// </summary>
-	internal class SIA : SB
+	internal class SnmpIPAddress : SnmpBase
 	{
 		/// <summary>
 		/// The storage for ip address.
 		/// </summary>
 		private string mipaddress;
 		/// <summary>
-		/// Intializes a new instance of the SIA class.
+		/// Intializes a new instance of the SnmpIPAddress class.
 		/// </summary>
-		public SIA() 
+		public SnmpIPAddress() 
 		{
 			mipaddress = "";
 		}
 		/// <summary>
-		/// Intializes a new instance of the SIA class that contains ip address.
+		/// Intializes a new instance of the SnmpIPAddress class that contains ip address.
 		/// </summary>
 		/// <param name="ipaddress"></param>
-		public SIA(string ipaddress) 
+		public SnmpIPAddress(string ipaddress) 
 		{
 			mipaddress = "";		
 			mipaddress = ipaddress;
@@ -36,7 +36,7 @@ namespace SnmpSource
 			if(buffer[0] != (byte)EnumBERTag.sb_ipaddress)
 				throw new System.ApplicationException("The Snmp IPAddress error.");
 			ByteArray.DecreaseByteArray(ref buffer, 1);
-			SL.Resolve(ref buffer);
+			SnmpLength.Resolve(ref buffer);
 			string strTemp = "";
 			for (int i=1; i<=4; i++)
 			{
@@ -61,8 +61,8 @@ namespace SnmpSource
 			if (vars.Length==4)
 			{
 				buffer[offset++]=(byte)EnumBERTag.sb_ipaddress;
-				Array.Copy(SL.Resolve((uint)4), 0, buffer, offset, SL.Resolve((uint)4).Length);
-				offset += SL.Resolve((uint)4).Length;
+				Array.Copy(SnmpLength.Resolve((uint)4), 0, buffer, offset, SnmpLength.Resolve((uint)4).Length);
+				offset += SnmpLength.Resolve((uint)4).Length;
 				try
 				{
 					foreach(string ch in vars)

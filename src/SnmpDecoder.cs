@@ -3,20 +3,20 @@ using System;
 namespace SnmpSource
 {
 	/// <summary>
-	/// Summary description for SE.
+	/// Summary description for SnmpDecoder.
 	/// </summary>
-	internal class SE
+	internal class SnmpDecoder
 	{
 		/// <summary>
 		/// The storage for snmpobject
 		/// </summary>
-		private SBC members ;
+		private SnmpBaseCollection members ;
 		/// <summary>
-		/// Intializes a new instance of the SE class.
+		/// Intializes a new instance of the SnmpDecoder class.
 		/// </summary>
-		internal SE()
+		internal SnmpDecoder()
 		{
-			members = new SBC();
+			members = new SnmpBaseCollection();
 		}
 
 		/// <summary>
@@ -24,29 +24,29 @@ namespace SnmpSource
 		/// </summary>
 		/// <param name="datatype"></param>
 		/// <returns></returns>
-		internal SB FindObjectByType(uint datatype)
+		internal SnmpBase FindObjectByType(uint datatype)
 		{
-			SB type = null;
+			SnmpBase type = null;
 			switch(datatype)
 			{
 					// SNMP Primitive
 				case 0x02:
-					type = new SIG();
+					type = new SnmpInteger();
 					break;
 				case  0x05:
 					type = new SnmpNull();
 					break;
 				case  0x06:
-					type = new SOI();
+					type = new SnmpObjectIdentifier();
 					break;
 				case  0x04:
-					type = new SOS();
+					type = new SnmpOctetString();
 					break;
 				case  0x30:
-					type = new SSN();
+					type = new SnmpSequence();
 					break;
 				case  0x31:
-					type = new SST();
+					type = new SnmpSetOf();
 					break;
 					// Derived SMIv1 Types
 				case  0x00: // Primitive NULL Type.
@@ -62,20 +62,20 @@ namespace SnmpSource
 					type = new SnmpTimerTicks();
 					break;
 				case  0x40:
-					type = new SIA();
+					type = new SnmpIPAddress();
 					break;
 					// Other Application Types
 				case  0x44:
-					type = new SO();
+					type = new SnmpOpaque();
 					break;
 				case  0x45:
-					type = new SNP();
+					type = new SnmpNsap();
 					break;
 				case  0x46:
-					type = new SC64();
+					type = new SnmpCounter64();
 					break;
 				case  0x47:
-					type = new SUI();
+					type = new SnmpUnsignedInteger();
 					break;
 				case  0x82:
 					type = new SnmpEndOfMibView();
@@ -118,7 +118,7 @@ namespace SnmpSource
 				default:
 					throw new System.ApplicationException("Can't find type " + datatype.ToString("X") + " object.");
 			}
-			type.Application = this;
+			type.Decoder = this;
 			return type;
 		}
 		/// <summary>
@@ -128,7 +128,7 @@ namespace SnmpSource
 		internal void AnalyseBuffer(ref byte[] buffer)
 		{
 			byte type = 0;
-			SB obj = null;
+			SnmpBase obj = null;
 
 			members.Clear();
 
@@ -147,7 +147,7 @@ namespace SnmpSource
 		/// <summary>
 		/// Gets the list of the snmpobject.
 		/// </summary>
-		internal SBC SnmpObjects
+		internal SnmpBaseCollection SnmpObjects
 		{
 			get
 			{
