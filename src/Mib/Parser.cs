@@ -3,12 +3,12 @@ namespace SnmpSource.Mib
 	using System;
 	internal class Parser
 	{
-		public T1 T1;
+		public Tokenizer Tokenizer;
 		internal Elements Elements;
 		private bool _foundmib;
 		internal Parser()
 		{
-			T1 = new T1();
+			Tokenizer = new Tokenizer();
 			_foundmib = false;
 			Elements = new Elements();
             MibName = "";
@@ -21,7 +21,7 @@ namespace SnmpSource.Mib
 			// Order matters: Pass1 joins two-word keywords that Pass3 matches, Pass2 strips the
 			// module header so Pass3 sees only body tokens, and Pass4 picks up the "::="
 			// assignments that Pass3 left behind.
-			T1.Process(stream);
+			Tokenizer.Process(stream);
 			Pass1();
 			Pass2();
 			Pass3();
@@ -102,58 +102,58 @@ namespace SnmpSource.Mib
 		/// <summary>
 		/// Merges keyword pairs into one token, e.g. "OBJECT","IDENTIFIER" becomes "OBJECT
 		/// IDENTIFIER", so later passes can compare single tokens. count is decremented with each
-		/// removal to stay in step with T1.
+		/// removal to stay in step with Tokenizer.
 		/// </summary>
 		private void Pass1()
 		{
 			int i = 0;
-			int count = T1.Count;
+			int count = Tokenizer.Count;
 			for(i=0;i<count;i++)
 			{
-				if (T1[i].ToUpper().Equals("OBJECT")) 
+				if (Tokenizer[i].ToUpper().Equals("OBJECT")) 
 				{
 					if ((i+1) < count)
 					{
-						if (T1[i+1].ToUpper().Equals("IDENTIFIER")) 
+						if (Tokenizer[i+1].ToUpper().Equals("IDENTIFIER")) 
 						{
-							T1[i]="OBJECT IDENTIFIER";
-							T1.Remove(i+1);
+							Tokenizer[i]="OBJECT IDENTIFIER";
+							Tokenizer.Remove(i+1);
 							count--;
 						}
 					}
 				}
-				else if (T1[i].ToUpper().Equals("OCTET"))
+				else if (Tokenizer[i].ToUpper().Equals("OCTET"))
 				{
 					if ((i+1) < count)
 					{
-						if (T1[i+1].ToUpper().Equals("STRING")) 
+						if (Tokenizer[i+1].ToUpper().Equals("STRING")) 
 						{
-							T1[i]="OCTET STRING";
-							T1.Remove(i+1);
+							Tokenizer[i]="OCTET STRING";
+							Tokenizer.Remove(i+1);
 							count--;
 						}
 					}
 				}
-				else if (T1[i].ToUpper().Equals("TYPE"))
+				else if (Tokenizer[i].ToUpper().Equals("TYPE"))
 				{
 					if ((i+1) < count)
 					{
-						if (T1[i+1].ToUpper().Equals("NOTATION")) 
+						if (Tokenizer[i+1].ToUpper().Equals("NOTATION")) 
 						{
-							T1[i]="TYPE NOTATION";
-							T1.Remove(i+1);
+							Tokenizer[i]="TYPE NOTATION";
+							Tokenizer.Remove(i+1);
 							count--;
 						}
 					}
 				}
-				else if (T1[i].ToUpper().Equals("VALUE"))
+				else if (Tokenizer[i].ToUpper().Equals("VALUE"))
 				{
 					if ((i+1) < count)
 					{
-						if (T1[i+1].ToUpper().Equals("NOTATION")) 
+						if (Tokenizer[i+1].ToUpper().Equals("NOTATION")) 
 						{
-							T1[i]="VALUE NOTATION";
-							T1.Remove(i+1);
+							Tokenizer[i]="VALUE NOTATION";
+							Tokenizer.Remove(i+1);
 							count--;
 						}
 					}
@@ -164,39 +164,39 @@ namespace SnmpSource.Mib
 		private void Pass2()
 		{
 			int i = 0;
-			int count = T1.Count;
+			int count = Tokenizer.Count;
 			for(i=0;i<count;i++)
 			{
 				// Only the first "DEFINITIONS" counts; the loop breaks after it, so later
 				// occurrences stay in the token list.
-				if (!_foundmib && T1[i].ToUpper().Equals("DEFINITIONS"))
+				if (!_foundmib && Tokenizer[i].ToUpper().Equals("DEFINITIONS"))
 				{
 					// When "DEFINITIONS" is the first token there is no module name; MibName stays
 					// empty and nothing before it is removed.
 					if (i>0)
 					{
-						MibName = T1[i-1];
-						T1.RemoveRange(0,i+1);
-						count = T1.Count;
+						MibName = Tokenizer[i-1];
+						Tokenizer.RemoveRange(0,i+1);
+						count = Tokenizer.Count;
 						i = 0;
 					}
 					_foundmib = true;
-					if (T1.Count>1)
+					if (Tokenizer.Count>1)
 					{
 						// With i reset to 0 this checks the two tokens right after "DEFINITIONS"
 						// for "::= BEGIN"; the trailing "END" is dropped only when that header was
 						// found.
-						if ((T1[i].Equals("::="))&&
-							(T1[i+1].ToUpper().Equals("BEGIN")))
+						if ((Tokenizer[i].Equals("::="))&&
+							(Tokenizer[i+1].ToUpper().Equals("BEGIN")))
 						{
-							T1.RemoveRange(0,2);
-							count = T1.Count;
+							Tokenizer.RemoveRange(0,2);
+							count = Tokenizer.Count;
 							i = 0;
-							if (T1.Count>1)
+							if (Tokenizer.Count>1)
 							{
-								if ((T1[T1.Count-1].ToUpper().Equals("END"))) 
+								if ((Tokenizer[Tokenizer.Count-1].ToUpper().Equals("END"))) 
 								{
-									T1.Remove(T1.Count-1);
+									Tokenizer.Remove(Tokenizer.Count-1);
 									count--;
 								}
 							}
@@ -210,33 +210,33 @@ namespace SnmpSource.Mib
 		private void Pass3()
 		{
 			int i = 0;
-			int count = T1.Count;
+			int count = Tokenizer.Count;
 			Element e = null;
 
 			bool isValid;
 			for(i=0;i<count;i++)
 			{
-				if (IsMibObjTypeName(T1[i])) 
+				if (IsMibObjTypeName(Tokenizer[i])) 
 				{
 					if ((i+1) < count)
 					{
 						// "X MACRO" is the declaration of a macro, not a use of one, so it gets no
 						// Element here.
-						if (T1[i+1].ToUpper().Equals("MACRO")) 
+						if (Tokenizer[i+1].ToUpper().Equals("MACRO")) 
 						{
 							continue; // Ignore this element;
 						}
 					}
 					e = new Element();
-					e.MibObjType = GetMibObjTypeID(T1[i]);
+					e.MibObjType = GetMibObjTypeID(Tokenizer[i]);
 					isValid = true;
 					// "OBJECT IDENTIFIER" not followed by "::=" is a type reference inside another
 					// definition, not a value assignment, and is skipped.
 					if(e.MibObjType == MibObjType.ObjectIdentifier)
 					{
-						if(i + 1 < T1.Count)
+						if(i + 1 < Tokenizer.Count)
 						{
-							if(!T1[i+1].Equals("::="))
+							if(!Tokenizer[i+1].Equals("::="))
 							{
 								isValid = false;
 							}
@@ -248,22 +248,22 @@ namespace SnmpSource.Mib
 						// pointing where the name was, which is where content extraction starts.
 						if (i != 0) 
 						{
-							e.Name = T1[i-1];
-							T1.RemoveRange(i-1,2);
+							e.Name = Tokenizer[i-1];
+							Tokenizer.RemoveRange(i-1,2);
 							i--;
 							count -=2 ;
 						}
 						else
 						{
-							T1.Remove(i);
+							Tokenizer.Remove(i);
 							count--;
 						}
-						string[] strContents = GetContents(e.MibObjType,T1,ref i);
+						string[] strContents = GetContents(e.MibObjType,Tokenizer,ref i);
 						// When no terminator is found the entry is dropped, but its name and
 						// keyword have already been removed from the token list.
 						if (strContents != null)
 						{
-							count = T1.Count;
+							count = Tokenizer.Count;
 							e.Contents = strContents;
 							Elements.Add(e);
 							// The next definition now starts at i, so the loop looks at i again.
@@ -277,7 +277,7 @@ namespace SnmpSource.Mib
 		private void Pass4()
 		{
 			int i = 0;
-			int count = T1.Count;
+			int count = Tokenizer.Count;
 			Element e = null;
 			int rbegin = 0;
 			int rend = 0;
@@ -285,66 +285,66 @@ namespace SnmpSource.Mib
 			{
 				// Handles plain "name ::= ..." assignments not claimed by Pass3;
 				// "TEXTUAL-CONVENTION" is consumed along with the name and "::=".
-				if (T1[i].Equals("::=")) 
+				if (Tokenizer[i].Equals("::=")) 
 				{
 					e = new Element();
 					rbegin = i;
 					rend = rbegin;
 					if (i != 0)
 					{
-						e.Name = T1[i-1];
+						e.Name = Tokenizer[i-1];
 						rbegin = i-1;
 					}
 					if ((i+1) < count) 
 					{
-						if (T1[i+1].ToUpper().Equals("TEXTUAL-CONVENTION")) 
+						if (Tokenizer[i+1].ToUpper().Equals("TEXTUAL-CONVENTION")) 
 						{
 							e.MibObjType = MibObjType.TextualConvention;
 							rend = i+1;
 						}
-						else if(T1[i+1].ToUpper().Equals("{"))
+						else if(Tokenizer[i+1].ToUpper().Equals("{"))
 						{
 							e.MibObjType = MibObjType.ObjectIdentifier;
 						}
 					}
 					i = rbegin;
-					T1.RemoveRange(rbegin,rend-rbegin+1);
+					Tokenizer.RemoveRange(rbegin,rend-rbegin+1);
 					
-					e.Contents = NextEqualGetContents(T1,ref i);
-					count = T1.Count;
+					e.Contents = NextEqualGetContents(Tokenizer,ref i);
+					count = Tokenizer.Count;
 					Elements.Add(e);
 				}
 			}
 		}
 
-		private string[] GetContents(MibObjType TypeID, T1 tokenizer, ref int index)
+		private string[] GetContents(MibObjType TypeID, Tokenizer tokenizer, ref int index)
 		{
 			switch (TypeID )
 			{
 				case  MibObjType.Exports:
-					return (SemiColonGetContents(T1,ref index));
+					return (SemiColonGetContents(Tokenizer,ref index));
 				case  MibObjType.Imports:
-					return (SemiColonGetContents(T1,ref index));
+					return (SemiColonGetContents(Tokenizer,ref index));
 				case  MibObjType.Macro:
-					return (BeginEndGetContents(T1,ref index));
+					return (BeginEndGetContents(Tokenizer,ref index));
 				case  MibObjType.TrapType:
-					return (EqualNumberGetContents(T1,ref index));
+					return (EqualNumberGetContents(Tokenizer,ref index));
 				case  MibObjType.ModuleCompliance:
-					return (EqualBracketGetContents(T1,ref index));
+					return (EqualBracketGetContents(Tokenizer,ref index));
 				case  MibObjType.ModuleIdentity:
-					return (EqualBracketGetContents(T1,ref index));
+					return (EqualBracketGetContents(Tokenizer,ref index));
 				case  MibObjType.NotificationGroup:
-					return (EqualBracketGetContents(T1,ref index));
+					return (EqualBracketGetContents(Tokenizer,ref index));
 				case  MibObjType.NotificationType:
-					return (EqualBracketGetContents(T1,ref index));
+					return (EqualBracketGetContents(Tokenizer,ref index));
 				case  MibObjType.ObjectGroup:
-					return (EqualBracketGetContents(T1,ref index));
+					return (EqualBracketGetContents(Tokenizer,ref index));
 				case  MibObjType.ObjectIdentifier:
-					return (EqualBracketGetContents(T1,ref index));
+					return (EqualBracketGetContents(Tokenizer,ref index));
 				case  MibObjType.ObjectIdentity:
-					return (EqualBracketGetContents(T1,ref index));
+					return (EqualBracketGetContents(Tokenizer,ref index));
 				case  MibObjType.ObjectType:
-					return (EqualBracketGetContents(T1,ref index));
+					return (EqualBracketGetContents(Tokenizer,ref index));
 				default:
 				{
 					break;
@@ -353,7 +353,7 @@ namespace SnmpSource.Mib
 			return null;
 		}
 		
-		private string[] SemiColonGetContents(T1 tokenizer, ref int index)
+		private string[] SemiColonGetContents(Tokenizer tokenizer, ref int index)
 		{
 			string[] str=null;
 			int count = tokenizer.Count;
@@ -370,7 +370,7 @@ namespace SnmpSource.Mib
 			return str;
 		}
 
-		private string[] BeginEndGetContents(T1 tokenizer, ref int index)
+		private string[] BeginEndGetContents(Tokenizer tokenizer, ref int index)
 		{
 			string[] str=null;
 			int count = tokenizer.Count;
@@ -391,7 +391,7 @@ namespace SnmpSource.Mib
 		/// Takes tokens through the first "}" after "::=", the closing brace of the value "{ parent
 		/// n }".
 		/// </summary>
-		private string[] EqualBracketGetContents(T1 tokenizer, ref int index)
+		private string[] EqualBracketGetContents(Tokenizer tokenizer, ref int index)
 		{
 			bool isReached = false;
 			string[] str=null;
@@ -419,7 +419,7 @@ namespace SnmpSource.Mib
 		/// <summary>
 		/// Takes everything through the single token after "::=", which is the trap number.
 		/// </summary>
-		private string[] EqualNumberGetContents(T1 tokenizer, ref int index)
+		private string[] EqualNumberGetContents(Tokenizer tokenizer, ref int index)
 		{
 			bool isReached = false;
 			string[] str=null;
@@ -445,7 +445,7 @@ namespace SnmpSource.Mib
 		/// Takes tokens up to the name before the next "::=", e.g. tokens [a b c Name ::=] from
 		/// index 0 yield [a b c]; if no "::=" follows, everything to the end is taken.
 		/// </summary>
-		private string[] NextEqualGetContents(T1 tokenizer, ref int index)
+		private string[] NextEqualGetContents(Tokenizer tokenizer, ref int index)
 		{
 			string[] str = null;
 			int count = tokenizer.Count;

@@ -5,9 +5,9 @@ using System.Collections;
 
 namespace SnmpSource.Mib
 {
-	internal class T1 : CollectionBase
+	internal class Tokenizer : CollectionBase
 	{
-		internal T1()
+		internal Tokenizer()
 		{
 
 		}
