@@ -44,7 +44,7 @@ namespace SnmpSource
 			this.asyncpendingcount = 0;
             // One delegate is reused for every async call; each call opens and closes its own
             // socket.
-            this.aquery = new AsyncQuery(AQ);
+            this.aquery = new AsyncQuery(RunAsyncQuery);
 			this.debug = false;
 			this.logfilename = "";
 		}
@@ -164,7 +164,7 @@ namespace SnmpSource
 		{
 			try
 			{
-				// EndInvoke rethrows any exception from AQ, such as one a Processes handler
+				// EndInvoke rethrows any exception from RunAsyncQuery, such as one a Processes handler
 				// threw; it ends here, so the callback thread goes on and the count comes down.
 				this.aquery.EndInvoke(result);
 			}
@@ -174,7 +174,7 @@ namespace SnmpSource
 			Interlocked.Decrement(ref this.asyncpendingcount);
 		}
 
-        private void AQ(string remoteipaddress, int remoteport, SnmpPdu r1)
+        private void RunAsyncQuery(string remoteipaddress, int remoteport, SnmpPdu r1)
 		{
 			string laststron="";
 			IPAddress remoteip = null;

@@ -922,7 +922,7 @@ namespace SnmpSource.Mib
 		/// </summary>
 		private void ParseMibTrapType(string name, string[] tokens, MibObjType nodetype)
 		{
-			string donateNumber = "";
+			string trapNumber   = "";
 			string enterprise   = "";
 			string description  = "";
 			string variables    = "";
@@ -939,7 +939,7 @@ namespace SnmpSource.Mib
 					{
 						break;
 					}
-					donateNumber = tokens[i+1];
+					trapNumber = tokens[i+1];
 					break;
 				}
 				else if (token.ToUpper().Equals("ENTERPRISE"))
@@ -994,7 +994,7 @@ namespace SnmpSource.Mib
 				i++;
 			}
 
-			Doc.AppendXMLTrapType(donateNumber, name, description, enterprise, variables);
+			Doc.AppendXMLTrapType(trapNumber, name, description, enterprise, variables);
 		}
 
 		private void ParseMibAsnType(string name, string[] tokens, MibObjType nodetype)
