@@ -30,88 +30,88 @@ namespace SnmpSource
 			switch(datatype)
 			{
 					// SNMP Primitive
-				case 0x02:
+				case (uint)EnumBERTag.sb_integer:
 					type = new SnmpInteger();
 					break;
-				case  0x05:
+				case  (uint)EnumBERTag.sb_null:
 					type = new SnmpNull();
 					break;
-				case  0x06:
+				case  (uint)EnumBERTag.sb_object_identifier:
 					type = new SnmpObjectIdentifier();
 					break;
-				case  0x04:
+				case  (uint)EnumBERTag.sb_octetstring:
 					type = new SnmpOctetString();
 					break;
-				case  0x30:
+				case  (uint)EnumBERTag.sb_sequence:
 					type = new SnmpSequence();
 					break;
-				case  0x31:
+				case  (uint)EnumBERTag.sb_set_of:
 					type = new SnmpSetOf();
 					break;
 					// Derived SMIv1 Types
 				case  0x00: // Primitive NULL Type.
 					type = new SnmpZero();
 					break;
-				case  0x41:
+				case  (uint)EnumBERTag.sb_counter32:
 					type = new SnmpCounter32();
 					break;
-				case  0x42:
+				case  (uint)EnumBERTag.sb_gauge32:
 					type = new SnmpGauge32();
 					break;
-				case  0x43:
+				case  (uint)EnumBERTag.sb_timeticks:
 					type = new SnmpTimerTicks();
 					break;
-				case  0x40:
+				case  (uint)EnumBERTag.sb_ipaddress:
 					type = new SnmpIPAddress();
 					break;
 					// Other Application Types
-				case  0x44:
+				case  (uint)EnumBERTag.sb_opaque:
 					type = new SnmpOpaque();
 					break;
-				case  0x45:
+				case  (uint)EnumBERTag.sb_nsap:
 					type = new SnmpNsap();
 					break;
-				case  0x46:
+				case  (uint)EnumBERTag.sb_counter64:
 					type = new SnmpCounter64();
 					break;
-				case  0x47:
+				case  (uint)EnumBERTag.sb_unsigned32:
 					type = new SnmpUnsignedInteger();
 					break;
-				case  0x82:
+				case  (uint)EnumBERTag.sb_endofmibview:
 					type = new SnmpEndOfMibView();
 					break;
-				case  0x81:
+				case  (uint)EnumBERTag.sb_nosuchinstance:
 					type = new SnmpNoSuchInstance();
 					break;
-				case  0x80:
+				case  (uint)EnumBERTag.sb_nosuchobject:
 					type = new SnmpNoSuchObject();
 					break;
 					// SNMP PDU Types
-				case  0xA5:
+				case  (uint)EnumBERTag.sb_get_bulk_request:
 					type = new SnmpGetBulkPDU();
 					break;
-				case  0xA1:
+				case  (uint)EnumBERTag.sb_getnext_request:
 					type = new SnmpGetNextPDU();
 					break;
-				case  0xA0:
+				case  (uint)EnumBERTag.sb_get_request:
 					type = new SnmpGetPDU();
 					break;
-				case  0xA6:
+				case  (uint)EnumBERTag.sb_inform_request:
 					type = new SnmpInformPDU();
 					break;
-				case  0xA8:
+				case  (uint)EnumBERTag.sb_report:
 					type = new SnmpReportPDU();
 					break;
-				case  0xA2:
+				case  (uint)EnumBERTag.sb_response:
 					type = new SnmpResponsePDU();
 					break;
-				case  0xA3:
+				case  (uint)EnumBERTag.sb_set_request:
 					type = new SnmpSetPDU();
 					break;
-				case  0xA4:
+				case  (uint)EnumBERTag.sb_trapv1:
 					type = new SnmpTrapVersion1PDU();
 					break;
-				case  0xA7:
+				case  (uint)EnumBERTag.sb_trapv2:
 					type = new SnmpTrapVersion2PDU();
 					break;
 					// Unknown Type

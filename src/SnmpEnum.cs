@@ -117,6 +117,7 @@ namespace SnmpSource
 		sb_nsap = 0x45,
 		sb_counter64 = 0x46,
 		sb_unsigned32 = 0x47,
+		sb_nosuchobject = 0x80,
 		sb_nosuchinstance = 0x81,
 		sb_endofmibview = 0x82,
 		sb_get_request = 0xA0,

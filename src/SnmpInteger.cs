@@ -74,7 +74,7 @@ namespace SnmpSource
 				uvar++;
 			}
 			buffer[i++] = uvar;
-			buffer[i++] = 2;
+			buffer[i++] = (byte)EnumBERTag.sb_integer;
 			byte[] buf = new byte[i];
 			Array.Copy(buffer, 0, buf, 0, i);
 			Array.Reverse(buf);

@@ -10,7 +10,7 @@ namespace SnmpSource
 		/// </summary>
 		public SnmpNoSuchObject()
 		{
-			bertag = (byte) 0x80;
+			bertag = (byte) EnumBERTag.sb_nosuchobject;
 		}
 	}
 }

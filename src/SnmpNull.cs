@@ -33,7 +33,7 @@ namespace SnmpSource
 		public override byte[]  ToByteArray()
 		{
 			byte[] buf = new byte[2];
-			buf[0] = 0x05;
+			buf[0] = (byte)EnumBERTag.sb_null;
 			return buf;
 		}
 	}
