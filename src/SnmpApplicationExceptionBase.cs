@@ -22,7 +22,7 @@ namespace SnmpSource
 		/// <param name="buffer"></param>
 		public override void AnalyseBuffer(ref byte[] buffer)
 		{
-			if ( buffer[0] == (byte)bertag && buffer.Length >= 2 )
+			if ( buffer[0] == bertag && buffer.Length >= 2 )
 			{
 				ByteArray.DecreaseByteArray(ref buffer, 2);
 			}
@@ -38,7 +38,7 @@ namespace SnmpSource
 		public override byte[]  ToByteArray()
 		{
 			byte[] buffer = new byte[2];
-			buffer[0] = (byte)bertag;
+			buffer[0] = bertag;
 			return buffer;
 		}
 	}

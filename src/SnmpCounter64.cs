@@ -24,7 +24,6 @@ namespace SnmpSource
 		/// <param name="counter64"></param>
 		public SnmpCounter64(ulong counter64)
 		{
-			mcounter64 = 0;
 			mcounter64 = counter64;
 		}
 		/// <summary>
@@ -47,7 +46,7 @@ namespace SnmpSource
 					length = 4;
 					while (--length1 > 0)
 					{
-						temp1 <<= (int) 8;
+						temp1 <<= 8;
 						temp1 |= ByteArray.DecreaseByteArray(ref buffer, 1)[0];
 					}
 					temp2 = ByteArray.DecreaseByteArray(ref buffer, 1)[0];
@@ -59,7 +58,7 @@ namespace SnmpSource
 				}
 				while (--length > 0)
 				{
-					temp2 <<= (int) 8;
+					temp2 <<= 8;
 					temp2 |= ByteArray.DecreaseByteArray(ref buffer, 1)[0];
 				}
 				ulong temp3 = temp1;

@@ -24,7 +24,6 @@ namespace SnmpSource
 		/// <param name="ipaddress"></param>
 		public SnmpIPAddress(string ipaddress) 
 		{
-			mipaddress = "";		
 			mipaddress = ipaddress;
 		}
 		/// <summary>
@@ -61,8 +60,8 @@ namespace SnmpSource
 			if (vars.Length==4)
 			{
 				buffer[offset++]=(byte)EnumBERTag.sb_ipaddress;
-				Array.Copy(SnmpLength.Resolve((uint)4), 0, buffer, offset, SnmpLength.Resolve((uint)4).Length);
-				offset += SnmpLength.Resolve((uint)4).Length;
+				Array.Copy(SnmpLength.Resolve(4), 0, buffer, offset, SnmpLength.Resolve(4).Length);
+				offset += SnmpLength.Resolve(4).Length;
 				try
 				{
 					foreach(string ch in vars)

@@ -45,10 +45,10 @@ namespace SnmpSource
 
                 while (--j > 0)
 				{
-					i <<= (int) 8;
+					i <<= 8;
 					i |= ByteArray.DecreaseByteArray(ref buffer, 1)[0];
 				}
-				minteger = (int)i;
+				minteger = i;
 			}
 
 		}

@@ -38,7 +38,7 @@ namespace SnmpSource
 				private_times = ByteArray.DecreaseByteArray(ref buffer, 1)[0];
 				while (--length > 0)
 				{
-					private_times <<= (int) 8;
+					private_times <<= 8;
 					private_times |= ByteArray.DecreaseByteArray(ref buffer, 1)[0];
 				}
 				return private_times;
@@ -60,7 +60,7 @@ namespace SnmpSource
 
 			if (private_length > 127)
 			{
-				byte svar = (byte) 129;
+				byte svar = 129;
 				buffer[i++] = (byte)(private_length & 0xFF);
 				while((private_length=(private_length>>8)) > 0)
 				{

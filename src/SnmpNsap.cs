@@ -24,7 +24,6 @@ namespace SnmpSource
 		/// </summary>
 		public SnmpNsap(string nsap) 
 		{
-			mnsap = "";		
 			mnsap = nsap;
 		}
 		/// <summary>

@@ -24,7 +24,6 @@ namespace SnmpSource
 		/// <param name="octetstring"></param>
 		public SnmpOctetString(byte[] octetstring)
 		{
-			moctetstring = null;		
 			moctetstring = octetstring;
 		}
 		/// <summary>

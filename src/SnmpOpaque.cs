@@ -24,7 +24,6 @@ namespace SnmpSource
 		/// <param name="opaque"></param>
 		public SnmpOpaque(string opaque) 
 		{
-			mopaque = "";		
 			mopaque = opaque;
 		}
 		/// <summary>

@@ -89,7 +89,7 @@ namespace SnmpSource
 				// set Version to 1 or 2c before decoding.
 				if ((int) version > 1 || sver.Data > 1)
 					throw new ApplicationException("Version 3 is not support in this version.");
-				this.version = (SnmpVersion) ((SnmpInteger) s.SnmpObjects[0]).Data;
+				this.version = (SnmpVersion) sver.Data;
 				this.community = ((SnmpOctetString)(s.SnmpObjects[1])).Data;
 				SnmpPduBase spb = (SnmpPduBase)s.SnmpObjects[2];
 				this.pdutype = spb.PduType;
@@ -147,7 +147,6 @@ namespace SnmpSource
 		{
 			// Throws for PDU types the chosen version cannot carry, before any bytes are built.
 			CheckVersionCompatiblility();
-			SnmpDecoder se = new SnmpDecoder();
 			SnmpSequence s = new SnmpSequence();
 			if (this.version == SnmpVersion.Version1)
 				s.SnmpObjects.Add(new SnmpInteger(0));

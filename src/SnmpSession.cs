@@ -52,7 +52,7 @@ namespace SnmpSource
 		public SnmpPdu SyncRequest(string remoteipaddress,SnmpPdu r1)
 		{
 			// 161 is the standard SNMP agent port.
-			return SyncRequest(remoteipaddress,(int) 161,r1);
+			return SyncRequest(remoteipaddress,161,r1);
 		}
 		/// <summary>
 		/// Sends one request and blocks for one reply. A new socket bound to an ephemeral port is

@@ -27,7 +27,6 @@ namespace SnmpSource
 		/// <param name="usignedinteger">Unsigned Integer</param>
 		public SnmpUnsignedInteger(uint usignedinteger)
 		{
-			munsignedinteger = 0;
 			bertag = (byte) EnumBERTag.sb_unsigned32;
 			munsignedinteger = usignedinteger;
 		}
@@ -49,7 +48,7 @@ namespace SnmpSource
 					i = ByteArray.DecreaseByteArray(ref buffer, 1)[0];
 					while (--j > 0)
 					{
-						i <<= (int) 8;
+						i <<= 8;
 						i |= ByteArray.DecreaseByteArray(ref buffer, 1)[0];
 					}
 				}

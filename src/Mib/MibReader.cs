@@ -342,11 +342,9 @@ namespace SnmpSource.Mib
 					string[] oidToken = new string[tokens.Length-i];
 					Array.Copy(tokens, i, oidToken, 0, tokens.Length - i);
 
-					string temp_syntax = syntax;
-
 					bool IsTable = false;
 
-					if (temp_syntax.ToLower().StartsWith("sequence of"))
+					if (syntax.ToLower().StartsWith("sequence of"))
 					{
 						IsTable = true;
 						ParseMibObjectIdentifier(name, oidToken, MibObjType.ObjectIdentity);

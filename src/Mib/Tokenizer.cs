@@ -100,7 +100,6 @@ namespace SnmpSource.Mib
 								{
 									if(buffer.Length>0)
 									{
-										buffer.ToString();
 										InnerList.Add(buffer.ToString());
 										buffer.Length=0;
 									}
@@ -130,7 +129,6 @@ namespace SnmpSource.Mib
 							{
 								if(buffer.Length>0)
 								{
-									buffer.ToString();
 									InnerList.Add(buffer.ToString());
 									buffer.Length=0;
 								}
